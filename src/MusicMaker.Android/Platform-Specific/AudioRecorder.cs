@@ -1,0 +1,88 @@
+using System;
+using System.Text;
+using MusicMaker.Abstractions;
+using Xamarin.Forms;
+using Android.Media;
+using System.IO;
+using System.Threading.Tasks;
+
+namespace MusicMaker.Abstractions
+{
+	public class AudioRecorder
+	{
+		private const int BYTES_PER_SECOND = 176400; // 44100 * 2 * 2
+		private const int MAX_RECORDING_SIZE = 11712960;
+
+		private string audioFilePath;
+
+		private AudioRecord recorder;
+		private byte[] buffer;
+
+		private bool isRecording;
+		private bool isStopping;
+
+		private int bytesRecorded;
+
+		InstrumentTrackDeck trackDeck;
+
+		public AudioRecorder(string aId, InstrumentTrackDeck aTrackDeck)
+		{
+			audioFilePath = Config.GetRecordingFilePath(aId);
+
+			trackDeck = aTrackDeck;
+		}
+		public void Prepare()
+		{
+			buffer = new byte[AudioRecord.GetMinBufferSize(44100, ChannelIn.Stereo, Android.Media.Encoding.Pcm16bit)];
+			recorder = new AudioRecord(Android.Media.AudioSource.Mic, 44100, ChannelIn.Stereo, Android.Media.Encoding.Pcm16bit, buffer.Length);
+		}
+
+		public void Record()
+		{
+			var asyncRecord = Task.Run(() => RecordAsync());
+		}
+
+		private async Task RecordAsync()
+		{
+			using (var fileOut = new FileStream(audioFilePath, FileMode.Create, FileAccess.ReadWrite))
+			{
+				recorder.StartRecording();
+
+				bytesRecorded = 0;
+
+				isRecording = true;
+				isStopping = false;
+
+				while (!isStopping && bytesRecorded < MAX_RECORDING_SIZE)
+				{
+					var bytesRead = await recorder.ReadAsync(buffer, 0, buffer.Length);
+
+					await fileOut.WriteAsync(buffer, 0, bytesRead);
+
+					bytesRecorded += bytesRead;
+				}
+
+				isRecording = false;
+
+				recorder.Stop();
+
+				Device.BeginInvokeOnMainThread(() => trackDeck.OnTrackFinishedRecording());
+			}
+		}
+
+		public void Stop()
+		{
+			isStopping = true;
+		}
+
+		public float Duration()
+		{
+			return bytesRecorded / (float)BYTES_PER_SECOND;
+		}
+
+		public bool IsRecording()
+		{
+			return isRecording;
+		}
+	}
+}

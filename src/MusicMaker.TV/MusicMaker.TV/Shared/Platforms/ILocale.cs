@@ -1,0 +1,9 @@
+using System.Diagnostics.CodeAnalysis;
+
+namespace MusicMaker.Abstractions
+{
+    public interface ILocale
+    {
+        string GetCurrent();
+    }
+}
