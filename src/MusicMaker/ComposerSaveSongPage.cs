@@ -134,13 +134,13 @@ namespace MusicMaker
 
 			pageLayout.Children.Add(navigationLayout, null, null, Constraint.RelativeToParent(parent => parent.Width));
 
-			verticalPadding = Android.App.Application.Context.Resources.GetDimension(Resource.Dimension.verical_padding_zero);
+			verticalPadding = Android.App.Application.Context.Resources.GetDimension(Resource.Dimension.savesong_vertical_padding);
 
 			albumScrollView = new Abstractions.Droid.PagedScrollView();
 			albumScrollView.Adapter = new Abstractions.Droid.CoversAdapter(albumScrollView, null);
 			albumScrollView.OnItemClick = delegate (int position) { if(!didSelectAlbumCover) SelectAlbumCover(true); };
 			albumScrollView.Padding = .15f;
-			albumScrollView.SetHeightRequest(40, Resource.Dimension.composer_save_song_down_from_header);
+			albumScrollView.SetHeightRequest(40, Resource.Dimension.cover_size);
 			albumScrollView.SizeChanged += delegate {
 				AbsoluteLayout.SetLayoutBounds(albumScrollView, new Rectangle(0, navigationLayout.Height + verticalPadding, App.ScreenSize.Width, albumScrollView.Height));
 			};
@@ -498,7 +498,7 @@ namespace MusicMaker
 
 		async Task SelectCoverFromPhotoLibrary()
 		{
-			var photoPicker = ((MusicMaker.Droid.MainActivity)Xamarin.Forms.Forms.Context);
+			var photoPicker = ((Droid.MainActivity)Xamarin.Forms.Forms.Context);
 			photoPicker.PickPhoto((srcUri) => OnPhotoSelected(srcUri));
 			await Task.Delay(500);
 		}

@@ -2,7 +2,6 @@ using System.Xml.Serialization;
 
 
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 using MusicMaker.Abstractions;
 
 namespace MusicMaker

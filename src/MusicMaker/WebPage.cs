@@ -4,6 +4,8 @@ namespace MusicMaker
 {
 	public class WebPage : ContentPage
 	{
+		public string buttonLink;
+
 		public WebPage ()
 		{
 			NavigationPage.SetHasNavigationBar (this, false);

@@ -2,6 +2,7 @@ using System.ComponentModel;
 using Android.Graphics.Drawables;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+using MusicMaker;
 using MusicMaker.Droid;
 using Android.Views;
 

@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using System.IO;
 using Android.Content;
 using Android.Webkit;
-using Java.Net;
 using Java.IO;
 using Android.Net;
 using System.Threading.Tasks;
@@ -55,52 +54,27 @@ namespace MusicMaker.Abstractions
 
 		private static async Task<File> CopyMissionRewardAsync(string name, Composition composition)
 		{
-			var filenameInAssets = Config.ASSET_PREFIX_MISSION_REWARDS + composition.missionReward;
 			var filename = GenerateFilenameForSong(name, composition);
 
-			using (var aIn = (MainApplication.CurrentActivity as Activity).Assets.Open(filenameInAssets))
-			using (var aOut = await FileSystem.OpenFileForWriteAsync(filename))
+			using (var aIn = MusicMaker.Open(Config.GetRewardPath(composition)))
+			using (var aOut = Android.App.Application.Context.OpenFileOutput(filename, FileCreationMode.WorldReadable))
 			{
 				await aIn.CopyToAsync(aOut);
 			}
 
-			return new File(ShareContentProvider.GetSharePath(), filename);
+			return new File(Android.App.Application.Context.FilesDir, filename);
 		}
 
 		private static async Task<File> CreateSongFileAsync(string name, Composition composition)
 		{
-			bool useWebmCodex = true;
-			string audioFilePath, sample;
+			var filename = GenerateFilenameForSong(name, composition);
 
 			using (var progDialog = UserDialogs.Instance.Progress(L10n.Localize("ProcessingAudio")))
 			{
-				var song = new SongProcessor();
-
-				var totalSamples = SongProcessor.ComputeTotalSamples(composition.bps, composition.data.Count);
-
-				song.Init(totalSamples, useWebmCodex);
-
-				song.AddLoopsFromComposition(composition);
-				song.BlendWithNeighbors(Config.WIGGLE_ROOM);
-
-				sample = await song.ConvertOutputToEmbeddableBase64Async(p =>
-				{
-					var percentComplete = (int)((float)(100 * song.CurrentSample) / (float)totalSamples);
-
-					if (percentComplete >= progDialog.PercentComplete + 5)
-					{
-						progDialog.PercentComplete = percentComplete;
-					}
-				}, useWebmCodex);
-
-				audioFilePath = song.GetRecordFile(useWebmCodex);
+				await new SongProcessor(composition).CreateFileAsync(Path.GetFileNameWithoutExtension(filename));
 			}
 
-			var filename = GenerateFilenameForSong(name, composition);
-
-			await FileSystem.CopyAsync(audioFilePath, filename);
-
-			return new File(ShareContentProvider.GetSharePath(), filename);
+			return new File(Android.App.Application.Context.FilesDir, filename);
 		}
 	}
 }

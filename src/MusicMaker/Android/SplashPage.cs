@@ -2,14 +2,11 @@ using System;
 using System.Threading.Tasks;
 using Android.App;
 using Android.OS;
-using Android.Provider;
 using Xamarin.Forms;
 using System.Timers;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ExpansionDownloader;
-using ExpansionDownloader.Service;
-using ExpansionDownloader.Database;
 using Xamarin.Forms.Platform.Android;
 using Android.Views;
 using MusicMaker.Abstractions;
@@ -63,49 +60,19 @@ namespace MusicMaker
 			tapGestureRecognizer.Tapped += async (s, e) => {
 				var progress = Acr.UserDialogs.UserDialogs.Instance.Loading ();
 				progress.Show ();
-				if (Account.VerifyLastLogin (null))
-				{
-					// Check Expansions
-					string missing = ExpansionUtilities.CheckDependencies ();
-					if (!string.IsNullOrWhiteSpace (missing)) {
-						progress.Hide ();
+				// Track entered
+				Analytics.LogEvent("PlayBtn", true);
 
-						DependencyInfo info = ExpansionUtilities.GetDependencies();
-
-						foreach (var expansion in info.Expansions) {
-							int i1 = missing.IndexOf ("." + expansion.Version [0] + ".");
-							int i2 = missing.IndexOf ("." + expansion.Version [0] + ".patch");
-							int i3 = i1 != -1 && i2 == -1 ? expansion.PatchFileSize : expansion.FileSize;
-							string name = expansion.Format == Format.APK ? "APK" : "APPDATA";
-							if (Device.OS == TargetPlatform.iOS) {
-								App.PlaySoundEffect ("btn_press");
-								App.ApplePauseSoundEffect = true;
-							}
-							ProgressPage progressPage = new ProgressPage(expansion.Version[0], name, i3);
-
-							await Navigation.PushAsync(progressPage);
-						}
-
-						return;
-					}
-
-					// Track entered
-					Analytics.LogEvent("PlayBtn", true);
-
-					PlatformPage page;
-					if (Account.RecentItems.Count == 0) {
-						Settings.FirstTimeLaunch = true;
-						page = new CharacterSelectionPage ();
-					} else {
-						page = new FileSelectionPage (FileSelectionPage.Mode.Nothing, false);
-					}
-
-					App.PlaySoundEffect ("btn_press");
-					progress.Hide ();
-					if (Device.OS == TargetPlatform.iOS)
-						App.ApplePauseSoundEffect = true;
-					await Navigation.PushAsync (page);
+				Page page;
+				if (Settings.FirstTimeLaunch) {
+					page = new ComposerPage (null);
+				} else {
+					page = new HomePage ();
 				}
+
+				App.PlaySoundEffect ("btn_press");
+				progress.Hide ();
+				await Navigation.PushAsync (page);
 			};
 			playBtn.GestureRecognizers.Add (tapGestureRecognizer);
 			layout.Children.Add (playBtn);
@@ -140,7 +107,7 @@ namespace MusicMaker
 					XAlign = TextAlignment.Center,
 					FontSize = 17,
 					TextColor = Color.White,
-					Text = MusicMaker.L10n.Localize("Moreonlego"),
+					Text = L10n.Localize("Moreonlego"),
 				};
 				promo.Children.Add(promoLabel, new Rectangle(0.5, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
 
@@ -221,7 +188,7 @@ namespace MusicMaker
 		async void KillSwitch()
 		{
 			var message = await API.GetKillSwitchMessage();
-			var okay = MusicMaker.L10n.Localize("Okay");
+			var okay = L10n.Localize("Okay");
 			await DisplayAlert(null, message, okay);
 			global::Android.OS.Process.KillProcess(global::Android.OS.Process.MyPid());
 		}

@@ -1,5 +1,4 @@
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 
 #region "Custom Renderers (Native View, iOS/Android)"
 namespace MusicMaker.Abstractions

@@ -1,21 +1,8 @@
 using System;
 using System.Collections.Generic;
-using MusicMaker.View;
 using Xamarin.Forms;
 using Newtonsoft.Json;
-using XLabs.Ioc;
-using XLabs.Ioc.SimpleInjectorContainer;
-using XLabs.Platform.Device;
-using XLabs.Platform.Services.Localization;
-using XLabs.Platform.Services.Media;
-using XLabs.Platform.Services.Geolocation;
-using XLabs.Forms.Services;
-using XLabs.Serialization;
-using XLabs.Serialization.JsonNET;
 
-using XLabs.Ioc.SimpleInjectorContainer;
-using SimpleInjector;
-using MusicMaker.Resx;
 using Android.Content;
 using Un4seen.Bass.AddOn;
 using Un4seen.Bass;
@@ -32,7 +19,7 @@ namespace MusicMaker
 
 		public App ()
 		{
-			MainPage = new NavigationPage (new View.SplashPage ());
+			MainPage = new NavigationPage (new SplashPage ());
 
 			Un4seen.Bass.BassNet.Registration("registered-user@mail.example", "BASS_REGISTRATION_KEY");
 			if (Bass.BASS_Init(-1 /*default*/, 44100, BASSInit.BASS_DEVICE_DEFAULT, IntPtr.Zero))

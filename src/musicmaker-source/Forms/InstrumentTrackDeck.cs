@@ -6,11 +6,9 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using MusicMaker.Abstractions;
 using MusicMaker.Model;
-using MusicMaker.Portable;
 using Un4seen.Bass;
 using Un4seen.Bass.AddOn.Fx;
 using Un4seen.Bass.AddOn.Enc;
-using Plugin.Settings;
 
 namespace MusicMaker
 {

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace MusicMaker
 {
@@ -52,7 +51,7 @@ namespace MusicMaker
             navigationLayout.Children.Add(doneBtn, new Rectangle(.01, .1, -1, -1), AbsoluteLayoutFlags.PositionProportional);
             relativeLayout.Children.Add(navigationLayout, Constraint.Constant(0), Constraint.Constant(0));
 
-            verticalPadding = Android.App.Application.Context.Resources.GetDimension(Resource.Dimension.shared_vertical_padding);
+            verticalPadding = Android.App.Application.Context.Resources.GetDimension(Resource.Dimension.mission_vertical_padding);
 
             var completedMissions = Mission.GetCompleted();
             for(var i = 0; i < missions.Length; i++) {
@@ -75,7 +74,7 @@ namespace MusicMaker
                 SetMission(missions[position]);
             };
 
-            albumScrollView.SetHeightRequest(45, Resource.Dimension.cover_height_with_padding);
+            albumScrollView.SetHeightRequest(45, Resource.Dimension.cover_size);
 
             albumScrollView.SizeChanged += (sender, e) =>
             {
@@ -193,25 +192,9 @@ namespace MusicMaker
 
         private async Task StartMission(Mission mission, int aMissionIndex)
         {
-            var fileDependency = mission.FileDependencies.FirstOrDefault();
-            if(fileDependency != null) {
-                IProgressDialog dialog = UserDialogs.Instance.Progress("Downloading files...");
-                dialog.Show();
-                var task = DependencyUtility.DownloadFile(fileDependency);
+            Settings.LastMissionIndex = aMissionIndex;
 
-                try {
-                    await task;
-                } catch(Exception) {
-                    dialog.Dispose();
-                    this.DisplayAlert(null, "Hmm.. the networks are really busy right now. Come back later!", "OK");
-                    return;
-                }
-                dialog.Dispose();
-            }
-
-            App.mission = mission;
-
-            Navigation.PushAsync(new ComposerPage(aMissionIndex));
+            await Navigation.PushAsync(new ComposerPage(null, mission));
         }
 
     }

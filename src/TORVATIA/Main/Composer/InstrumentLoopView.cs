@@ -1,7 +1,7 @@
 using Xamarin.Forms;
 using MusicMaker.Abstractions;
 using Acr.UserDialogs;
-using Model;
+using MusicMaker.Model;
 using System.Timers;
 
 namespace MusicMaker

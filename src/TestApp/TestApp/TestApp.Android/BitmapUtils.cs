@@ -26,7 +26,7 @@ namespace MusicMaker.Droid
 			bitmap = await DecodeUriAsync (src);
 			if (bitmap != null)
 			{
-				Bitmap defaultCover = DecodeResource (Application.Context.Resources, Resource.Drawable.defaultCover, 600);
+				Bitmap defaultCover = DecodeResource (Application.Context.Resources, Resource.Drawable.bkg_album_photo_lg, 600);
 				float x = defaultCover.Width / 2f - bitmap.Width / 2f;
 				float y = defaultCover.Height / 2f - bitmap.Height / 2f;
 				Bitmap copy = Bitmap.CreateBitmap (bitmap.Width, bitmap.Height, bitmap.GetConfig ());

@@ -14,8 +14,8 @@ namespace MusicMaker.Droid
 		protected override void OnCreate (Bundle bundle)
 		{
 			base.OnCreate (bundle);
-			SetContentView(Resource.Layout.Video);
-			player = FindViewById<VideoView>(Resource.Id.player);
+			SetContentView(Resource.Layout.VideoActivity);
+			player = FindViewById<VideoView>(Resource.Id.Player);
 			Task.Run (async () => {
 				string videoId = Intent.GetStringExtra("videoId");
 				string url = await Config.GetVideoUrlAsync(videoId);

@@ -131,7 +131,7 @@ namespace MusicMaker
             albumScrollView = new PagedScrollView ();
             albumScrollView.Adapter = new CoversAdapter (albumScrollView, compositions);
             albumScrollView.Padding = 0.15f;
-            albumScrollView.SetHeightRequest (40, Resource.Dimension.PagedScrollViewItemSize);
+            albumScrollView.SetHeightRequest (40, Resource.Dimension.cover_size);
             albumScrollView.SizeChanged += (object sender, EventArgs e) => {
                 AbsoluteLayout.SetLayoutBounds (albumScrollView, new Rectangle (0f, navigationLayout.Height + verticalPadding, App.ScreenSize.Width, albumScrollView.Height));
             };

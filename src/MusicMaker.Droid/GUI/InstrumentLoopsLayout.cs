@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace MusicMaker.Abstractions
+{
+	public class InstrumentLoopsLayout : AbsoluteLayout
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace MusicMaker.Abstractions
+{
+	public class CustomScrollView : ScrollView
+	{
+		public bool CanScroll = true;
+	}
+}

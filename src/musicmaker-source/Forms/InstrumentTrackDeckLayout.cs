@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace MusicMaker
+{
+	public class InstrumentTrackDeckLayout : AbsoluteLayout
+	{
+	}
+}
