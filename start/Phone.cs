@@ -66,6 +66,11 @@ namespace Start
 			{
 				result = e.Message;
 			}
+			catch (Exception e)
+			{
+				Looper.MainLooper.Errors.Add(e);
+				result = "crash: " + e;
+			}
 			Settle();
 			return result;
 		}
@@ -236,7 +241,7 @@ namespace Start
 			var label = e as Label;
 			if (label != null)
 			{
-				return label.Text;
+				return label.Text == null ? null : label.Text.Replace("\n", " ");
 			}
 			var entry = e as Entry;
 			if (entry != null)
@@ -323,10 +328,21 @@ namespace Start
 			if (slot != null)
 			{
 				line.Append(" slot " + (slot.index + 1) + (slot.loop == null ? " empty" : " " + slot.loop.name + (slot.loop.voiceEffectId != null ? " " + slot.loop.voiceEffectId : "") + string.Format(CultureInfo.InvariantCulture, " {0:0.00}s", slot.loop.duration)));
+				var names = DrawableNames(Platform.GetRenderer(slot.loopView).View.Background).ToList();
+				if (names.Count > 0)
+				{
+					line.Append(" [" + string.Join(" ", names) + "]");
+				}
+				if (slot.Children[1].IsVisible)
+				{
+					line.Append(" btn_delete_loop");
+				}
 				if (slot.loopView.BorderColor.Equals(Color.White))
 				{
 					line.Append(" highlighted");
 				}
+				text.AppendLine(line.ToString());
+				return;
 			}
 			var videoView = e as MusicMaker.Abstractions.VideoView;
 			if (videoView != null && Android.Media.MediaPlayer.Playing.Any(p => p.DataSource == "Videos/" + videoView.Filename))
@@ -359,7 +375,8 @@ namespace Start
 				return;
 			}
 			var renderer = view == null ? null : Platform.GetRenderer(view);
-			var pager = renderer == null ? null : ((ViewGroup)renderer.View).GetChildAt(0) as Android.Support.V4.View.ViewPager;
+			var group = renderer == null ? null : renderer.View as ViewGroup;
+			var pager = group == null || group.ChildCount == 0 ? null : group.GetChildAt(0) as Android.Support.V4.View.ViewPager;
 			if (pager != null)
 			{
 				for (int i = 0; i < pager.ChildCount; i++)

@@ -263,7 +263,14 @@ namespace MusicMaker
 			base.OnAppearing();
 
 			LoadPlaylist();
-			miniPlayer.WillPlaySong();
+			if (audioPlayer.IsPlaying())
+			{
+				miniPlayer.WillPlaySong();
+			}
+			else
+			{
+				miniPlayer.Stop();
+			}
 
 			if (Settings.UnlockRewardId != null)
 			{

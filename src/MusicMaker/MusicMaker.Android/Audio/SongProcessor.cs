@@ -67,6 +67,10 @@ namespace MusicMaker.Droid
 					bool overlapping = s0 <= n1 && n0 <= s1;
 					if (overlapping) {
 						Prepare ();
+						if (currentSample > firstSample) {
+							totalRead = Math.Min ((currentSample - firstSample) * (bitrate / 8), totalLength);
+							stream.Seek (totalRead, SeekOrigin.Current);
+						}
 					} else if (currentSample < firstSample) {
 						return gen.samples.Length;
 					}
