@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using MusicMaker.Abstractions;
+using MusicMaker.Droid;
 using Xamarin.Forms;
 using Android.Media;
 using System.IO;
@@ -46,6 +47,7 @@ namespace MusicMaker.Abstractions
 		{
 			using (var fileOut = new FileStream(audioFilePath, FileMode.Create, FileAccess.ReadWrite))
 			{
+				await fileOut.WriteAsync(WAVE.GetHeader(0), 0, WAVE.HEADER_LEN);
 				recorder.StartRecording();
 
 				bytesRecorded = 0;
@@ -61,6 +63,9 @@ namespace MusicMaker.Abstractions
 
 					bytesRecorded += bytesRead;
 				}
+
+				fileOut.Seek(0, SeekOrigin.Begin);
+				await fileOut.WriteAsync(WAVE.GetHeader(bytesRecorded), 0, WAVE.HEADER_LEN);
 
 				isRecording = false;
 
