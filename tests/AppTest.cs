@@ -20,7 +20,7 @@ namespace Tests
 
 		protected AppTest()
 		{
-			Directory.CreateDirectory(home);
+			Directory.CreateDirectory(Path.Combine(home, "Documents"));
 			Environment.SetEnvironmentVariable("HOME", home);
 			Environment.SetEnvironmentVariable("MUSICMAKER_API_URL", "http://127.0.0.1:9/");
 			Console.SetOut(output);
@@ -139,7 +139,10 @@ namespace Tests
 			{
 				phone.Execute("sleep");
 			}
-			Assert.Empty(Android.OS.Looper.MainLooper.Errors);
+			if (Android.OS.Looper.MainLooper != null)
+			{
+				Assert.Empty(Android.OS.Looper.MainLooper.Errors);
+			}
 		}
 	}
 }

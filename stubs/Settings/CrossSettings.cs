@@ -1,4 +1,4 @@
-// Stand-in for the Xam.Plugins.Settings plugin (Refractored.Xam.Settings): values kept in $HOME/.settings.json.
+// Stand-in for the Xam.Plugins.Settings plugin (Refractored.Xam.Settings): values kept in .settings.json in the Personal folder ($HOME/Documents).
 using System;
 using System.IO;
 using Newtonsoft.Json;
