@@ -394,6 +394,7 @@ namespace MusicMaker.Droid
 		[MethodImpl (MethodImplOptions.Synchronized)]
 		public void Prepare(int numSamples)
 		{
+			CalculateSamples ();
 			samples = new float[numSamples];
 			ba = new byte[samples.Length * 3];
 
@@ -410,9 +411,7 @@ namespace MusicMaker.Droid
 		{
 			if (!released) {
 				if (offset == 0 || position == limit) {
-					if (offset > 0) {
-						Array.Clear (samples, 0, samples.Length);
-					}
+					Array.Clear (samples, 0, samples.Length);
 
 					position = limit = 0;
 					foreach (Sound sound in sounds) {
