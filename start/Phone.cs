@@ -25,6 +25,7 @@ namespace Start
 		public void Start()
 		{
 			Looper.PrepareMainLooper();
+			System.Threading.ThreadPool.SetMinThreads(16, 16);
 			Directory.CreateDirectory(Path.Combine(Environment.GetEnvironmentVariable("HOME"), "Documents"));
 			Android.App.Application.Create(typeof(MainActivity).Assembly);
 			Activity = new MainActivity();

@@ -77,6 +77,12 @@ namespace MusicMaker
 
 			miniPlayer = new MiniPlayer(this);
 			pageLayout.Children.Add(miniPlayer);
+			MessagingCenter.Subscribe<App>(this, "OnSleep", (sender) => {
+				if (miniPlayer.IsPlaying())
+				{
+					miniPlayer.Stop();
+				}
+			});
 
 			Content = pageLayout;
 

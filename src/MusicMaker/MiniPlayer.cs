@@ -213,6 +213,7 @@ namespace MusicMaker
                     Analytics.LogEvent("SongsPlayed", false);
                 }
                 homePage.audioPlayer.Play(composition);
+                progressTimer.Start ();
             }
         }
 

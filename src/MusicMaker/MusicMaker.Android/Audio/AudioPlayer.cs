@@ -1,5 +1,5 @@
 using System.IO;
-using System.Threading.Tasks;
+using System.Threading;
 using Android.Media;
 using MusicMaker.Droid;
 using MusicMaker.Model;
@@ -70,7 +70,7 @@ namespace MusicMaker.Abstractions
 			audioTrack = track;
 			isPlaying = true;
 
-			Task.Run(() => {
+			new Thread(() => {
 				while (!processor.IsReleased)
 				{
 					byte[] data = processor.Read();
@@ -84,7 +84,7 @@ namespace MusicMaker.Abstractions
 				{
 					isPlaying = false;
 				}
-			});
+			}) { IsBackground = true }.Start();
 		}
 
 		public void Stop()
