@@ -395,10 +395,12 @@ namespace Start
 
 		void Describe(Android.Views.View v, int depth, StringBuilder text)
 		{
-			foreach (var native in NativeTree(v))
+			var video = v as Android.Widget.VideoView;
+			text.AppendLine(new string(' ', depth * 2) + v.GetType().Name + (video != null ? " uri=" + video.VideoUri + (video.IsPlaying ? " playing" : "") : ""));
+			var group = v as ViewGroup;
+			for (int i = 0; group != null && i < group.ChildCount; i++)
 			{
-				var video = native as Android.Widget.VideoView;
-				text.AppendLine(new string(' ', depth * 2) + native.GetType().Name + (video != null ? " uri=" + video.VideoUri + (video.IsPlaying ? " playing" : "") : ""));
+				Describe(group.GetChildAt(i), depth + 1, text);
 			}
 		}
 
