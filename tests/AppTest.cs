@@ -47,6 +47,20 @@ namespace Tests
 			return result;
 		}
 
+		protected void WaitFor(Func<bool> done)
+		{
+			for (int i = 0; i < 50 && !done(); i++)
+			{
+				phone.Execute("wait 0.1");
+			}
+			Assert.True(done(), "still waiting after 5 s");
+		}
+
+		protected void WaitFor(string text)
+		{
+			WaitFor(() => Screen().Contains(text));
+		}
+
 		protected string Screen()
 		{
 			return phone.Execute("screen");

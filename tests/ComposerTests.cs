@@ -18,15 +18,6 @@ namespace Tests
 			return string.Join(" ", deck.trackLoopsLayout.Children.Cast<InstrumentTrackLoop>().Select(t => t.loop == null ? "-" : t.loop.name));
 		}
 
-		void WaitFor(string text)
-		{
-			for (int i = 0; i < 30 && !Screen().Contains(text); i++)
-			{
-				Do("wait 0.1");
-			}
-			Assert.Contains(text, Screen());
-		}
-
 		static short Mixed(params short[] samples)
 		{
 			return (short)Math.Round(Math.Clamp(1.1 * samples.Sum(s => (int)s) / 32768, -1, 1) * 32760);
@@ -111,10 +102,11 @@ namespace Tests
 			}
 			var adts = File.ReadAllBytes(Path.Combine(Documents, "song.aac"));
 			var song = new List<short>();
-			for (int i = 0; i < adts.Length; i += 7 + 176400)
+			for (int i = 0, length; i < adts.Length; i += length)
 			{
 				Assert.Equal(new byte[] { 0xFF, 0xF9 }, adts.Skip(i).Take(2));
-				song.AddRange(Shorts(new ArraySegment<byte>(adts, i + 7, Math.Min(176400, adts.Length - i - 7)).ToArray()));
+				length = (adts[i + 3] & 3) << 11 | adts[i + 4] << 3 | adts[i + 5] >> 5;
+				song.AddRange(Shorts(new ArraySegment<byte>(adts, i + 7, length - 7).ToArray()));
 			}
 			Assert.True(song.Take(732060).All(s => s == 0));
 			AssertClose(tone.Select(s => Mixed(s)), song.Skip(732060));

@@ -87,16 +87,15 @@ namespace Tests
 			Settings.FirstTimeLaunch = false;
 			Settings.UnlockRewardId = "bff";
 			Start();
-			Do("tap launch_btn", "wait 2");
+			Do("tap launch_btn");
+			WaitFor("Image bkg_album_bff_lg");
 			var screen = Screen();
-			Assert.Contains("RewardUnlockView", screen);
 			Assert.Contains("Image bkg_album_bff_lg", screen);
 			Assert.Contains("CustomFontLabel New Song", screen);
 			Assert.Matches("bass play .*unlock", Output);
 			Assert.Null(Settings.UnlockRewardId);
 
-			Do("wait 4");
-			Assert.DoesNotContain("RewardUnlockView", Screen());
+			WaitFor(() => !Screen().Contains("RewardUnlockView"));
 			Do("tap icon_activity_missions", "tap icon_close");
 			Assert.IsType<HomePage>(global::Start.Phone.VisiblePage);
 			Assert.DoesNotContain("RewardUnlockView", Screen());

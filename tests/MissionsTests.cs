@@ -41,8 +41,7 @@ namespace Tests
 			var reward = Composition.Load("in_this_together");
 			Assert.Equal(new[] { "in_this_together", "In this Together", "LEGO Friends" }, new[] { reward.coverId, reward.songTitle, reward.songAuthor });
 			Assert.IsType<HomePage>(global::Start.Phone.VisiblePage);
-			Do("wait 2");
-			Assert.Contains("Image bkg_album_in_this_together_lg", Screen());
+			WaitFor("Image bkg_album_in_this_together_lg");
 
 			Do("tap icon_activity_missions");
 			Assert.Contains("page 1 mission_1_livi bg_mission_complete *", Screen());

@@ -95,8 +95,8 @@ namespace Tests
 		public void AFirstTimeTutorialSeenOnceStaysSeenAfterARestart()
 		{
 			Start();
-			Do("tap launch_btn", "tap panel_bass", "wait 0.6");
-			Assert.Single(Phone.Tree(Phone.VisiblePage).OfType<TutorialVideoView>());
+			Do("tap launch_btn", "tap panel_bass");
+			WaitFor(() => Phone.Tree(Phone.VisiblePage).OfType<TutorialVideoView>().Any());
 			Do("tap Okay");
 
 			var output = VideoServiceTests.RunConsole(home, "http://127.0.0.1:9/", "tap launch_btn\ntap panel_bass\nwait 0.6\nscreen\nquit\n");

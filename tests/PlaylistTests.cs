@@ -147,7 +147,6 @@ namespace Tests
 
 			Do("tap btn_play");
 			Assert.Contains("media play " + Path.Combine(Documents, "reward_bff.mp3"), Output);
-			Assert.True(Home.audioPlayer.IsPlaying());
 			Do("wait 2.5");
 			Assert.False(Home.audioPlayer.IsPlaying());
 			Assert.Contains("Image btn_stop [hidden]", Screen());

@@ -52,15 +52,6 @@ namespace Tests
 			}
 		}
 
-		void WaitFor(Func<bool> condition)
-		{
-			for (int i = 0; i < 30 && !condition(); i++)
-			{
-				Do("wait 0.1");
-			}
-			Assert.True(condition());
-		}
-
 		static string[] Rows()
 		{
 			return Phone.Tree(Phone.VisiblePage).Where(e => e is CustomFontLabel || e is Xamarin.Forms.Image && Phone.Name(e).StartsWith("http")).Select(Phone.Name).ToArray();

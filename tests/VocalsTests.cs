@@ -18,15 +18,6 @@ namespace Tests
 			return voice;
 		}
 
-		void WaitFor(string text)
-		{
-			for (int i = 0; i < 30 && !Screen().Contains(text); i++)
-			{
-				Do("wait 0.1");
-			}
-			Assert.Contains(text, Screen());
-		}
-
 		string Id()
 		{
 			return Path.GetFileName(Directory.GetFiles(Documents, "*_recording.wav").Single()).Replace("_recording.wav", "");

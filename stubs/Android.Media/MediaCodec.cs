@@ -1,4 +1,4 @@
-// Stand-in for Android.Media.MediaCodec (Xamarin.Android): an "encoder" with no codec; each queued input buffer comes back unchanged as an output buffer.
+// Stand-in for Android.Media.MediaCodec (Xamarin.Android): an "encoder" with no codec; each queued input buffer comes back unchanged, in output buffers of at most one AAC frame's input (1024 stereo 16-bit samples), so an ADTS frame length fits.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -11,6 +11,7 @@ namespace Android.Media
 	{
 		private const int BufferCount = 2;
 		private const int BufferCapacity = 262144;
+		private const int FrameBytes = 4096;
 
 		public class BufferInfo : Java.Lang.Object
 		{
@@ -25,6 +26,7 @@ namespace Android.Media
 			public int Offset;
 			public int Size;
 			public long PresentationTimeUs;
+			public bool Last;
 		}
 
 		private readonly object stateLock = new object();
@@ -135,7 +137,10 @@ namespace Android.Media
 				{
 					throw new ArgumentOutOfRangeException(nameof(size));
 				}
-				waitingInputs.Enqueue(new QueuedInput { Index = index, Offset = offset, Size = size, PresentationTimeUs = presentationTimeUs });
+				for (int done = 0; done == 0 || done < size; done += FrameBytes)
+				{
+					waitingInputs.Enqueue(new QueuedInput { Index = index, Offset = offset + done, Size = Math.Min(FrameBytes, size - done), PresentationTimeUs = presentationTimeUs, Last = done + FrameBytes >= size });
+				}
 				Pass();
 			}
 		}
@@ -189,7 +194,7 @@ namespace Android.Media
 				outputSizes[output] = input.Size;
 				outputTimes[output] = input.PresentationTimeUs;
 				pendingOutputs.Enqueue(output);
-				inputFree[input.Index] = true;
+				inputFree[input.Index] |= input.Last;
 			}
 			Monitor.PulseAll(stateLock);
 		}
