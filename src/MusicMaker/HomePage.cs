@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Android.Content;
 using MusicMaker.Abstractions;
 using MusicMaker.Droid;
@@ -37,23 +38,10 @@ namespace MusicMaker
 			var headerLayout = new AbsoluteLayout { Padding = 8 };
 			headerLayout.Children.Add(new Image { Source = ImageSource.FromFile("bkg_header"), Aspect = Aspect.Fill }, new Rectangle(0, 0, 1, 1), AbsoluteLayoutFlags.All);
 
-			var parentsBtn = new Image { Source = ImageSource.FromFile("btn_for_parents") };
-			var parentsTap = new TapGestureRecognizer();
-			parentsTap.Tapped += async (s, e) => {
-				App.PlaySoundEffect("btn_press");
-				await Navigation.PushModalAsync(new NavigationPage(new ParentsPage()));
-			};
-			parentsBtn.GestureRecognizers.Add(parentsTap);
-			headerLayout.Children.Add(parentsBtn, new Rectangle(0, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
-
-			var tutorialsBtn = new Image { Source = ImageSource.FromFile("btn_tutorials") };
-			var tutorialsTap = new TapGestureRecognizer();
-			tutorialsTap.Tapped += async (s, e) => {
-				App.PlaySoundEffect("btn_press");
-				await Navigation.PushModalAsync(new TutorialsPage());
-			};
-			tutorialsBtn.GestureRecognizers.Add(tutorialsTap);
-			headerLayout.Children.Add(tutorialsBtn, new Rectangle(1, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+			headerLayout.Children.Add(CreateButton("btn_for_parents", () => Navigation.PushModalAsync(new NavigationPage(new ParentsPage()))),
+				new Rectangle(0, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+			headerLayout.Children.Add(CreateButton("btn_tutorials", () => Navigation.PushModalAsync(new TutorialsPage())),
+				new Rectangle(1, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
 
 			mainLayout.Children.Add(headerLayout);
 
@@ -129,23 +117,10 @@ namespace MusicMaker
 			var layout = new AbsoluteLayout { HeightRequest = App.ScreenSize.Height / 2 };
 			layout.Children.Add(new Image { Source = ImageSource.FromFile(Config.GetTabletSpecificImageFilename("bkg_mission_modes")), Aspect = Aspect.Fill }, new Rectangle(0, 0, 1, 1), AbsoluteLayoutFlags.All);
 
-			var freeCreateBtn = new Image { Source = ImageSource.FromFile("icon_activity_free_create") };
-			var freeCreateTap = new TapGestureRecognizer();
-			freeCreateTap.Tapped += async (s, e) => {
-				App.PlaySoundEffect("btn_press");
-				await Navigation.PushAsync(new ComposerPage(null));
-			};
-			freeCreateBtn.GestureRecognizers.Add(freeCreateTap);
-			layout.Children.Add(freeCreateBtn, new Rectangle(0.25, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
-
-			var missionsBtn = new Image { Source = ImageSource.FromFile("icon_activity_missions") };
-			var missionsTap = new TapGestureRecognizer();
-			missionsTap.Tapped += async (s, e) => {
-				App.PlaySoundEffect("btn_press");
-				await Navigation.PushAsync(new MissionsPage());
-			};
-			missionsBtn.GestureRecognizers.Add(missionsTap);
-			layout.Children.Add(missionsBtn, new Rectangle(0.75, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+			layout.Children.Add(CreateButton("icon_activity_free_create", () => Navigation.PushAsync(new ComposerPage(null))),
+				new Rectangle(0.25, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+			layout.Children.Add(CreateButton("icon_activity_missions", () => Navigation.PushAsync(new MissionsPage())),
+				new Rectangle(0.75, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
 
 			return layout;
 		}
@@ -167,12 +142,21 @@ namespace MusicMaker
 			return layout;
 		}
 
-		private void AddPartyMode(AbsoluteLayout aLayout, string aImageFilename, double aX, string aEventName, Func<System.Threading.Tasks.Task<List<RemoteVideo>>> aGetVideos)
+		private Image CreateButton(string aImageFilename, Func<Task> aTapped)
 		{
-			var modeBtn = new Image { Source = ImageSource.FromFile(aImageFilename) };
-			var modeTap = new TapGestureRecognizer();
-			modeTap.Tapped += async (s, e) => {
+			var button = new Image { Source = ImageSource.FromFile(aImageFilename) };
+			var tap = new TapGestureRecognizer();
+			tap.Tapped += async (s, e) => {
 				App.PlaySoundEffect("btn_press");
+				await aTapped();
+			};
+			button.GestureRecognizers.Add(tap);
+			return button;
+		}
+
+		private void AddPartyMode(AbsoluteLayout aLayout, string aImageFilename, double aX, string aEventName, Func<Task<List<RemoteVideo>>> aGetVideos)
+		{
+			var modeBtn = CreateButton(aImageFilename, async () => {
 				Analytics.LogEvent(aEventName);
 
 				videosListLayout.Children.Clear();
@@ -191,8 +175,7 @@ namespace MusicMaker
 				{
 					videosListLayout.Children.Add(CreateVideoRow(video));
 				}
-			};
-			modeBtn.GestureRecognizers.Add(modeTap);
+			});
 			aLayout.Children.Add(modeBtn, new Rectangle(aX, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
 		}
 

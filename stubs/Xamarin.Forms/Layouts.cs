@@ -38,6 +38,16 @@ namespace Xamarin.Forms
 
 		protected virtual void LayoutChildren(double x, double y, double width, double height)
 		{
+			foreach (var child in Views.ToList())
+			{
+				var r = ChildRect(child, width, height);
+				child.Layout(new Rectangle(x + r.X, y + r.Y, r.Width, r.Height));
+			}
+		}
+
+		internal virtual Rectangle ChildRect(View child, double width, double height)
+		{
+			return new Rectangle(0, 0, width, height);
 		}
 
 		internal override Size Measure(double widthConstraint, double heightConstraint)
@@ -167,7 +177,7 @@ namespace Xamarin.Forms
 			}
 		}
 
-		Rectangle ChildRect(View child, double width, double height)
+		internal override Rectangle ChildRect(View child, double width, double height)
 		{
 			var b = GetLayoutBounds(child);
 			var f = GetLayoutFlags(child);
@@ -178,15 +188,6 @@ namespace Xamarin.Forms
 			double x = (f & AbsoluteLayoutFlags.XProportional) != 0 ? (width - w) * b.X : b.X;
 			double y = (f & AbsoluteLayoutFlags.YProportional) != 0 ? (height - h) * b.Y : b.Y;
 			return new Rectangle(x, y, w, h);
-		}
-
-		protected override void LayoutChildren(double x, double y, double width, double height)
-		{
-			foreach (var child in Views.ToList())
-			{
-				var r = ChildRect(child, width, height);
-				child.Layout(new Rectangle(x + r.X, y + r.Y, r.Width, r.Height));
-			}
 		}
 
 		internal override Size MeasureChildren(double widthConstraint, double heightConstraint)
@@ -386,7 +387,7 @@ namespace Xamarin.Forms
 			}
 		}
 
-		Rectangle ChildRect(View child, double width, double height)
+		internal override Rectangle ChildRect(View child, double width, double height)
 		{
 			Constraint[] c;
 			constraints.TryGetValue(child, out c);
@@ -399,15 +400,6 @@ namespace Xamarin.Forms
 				h = h < 0 ? d.Height : h;
 			}
 			return new Rectangle(c[0] != null ? c[0].compute(this) : 0, c[1] != null ? c[1].compute(this) : 0, w, h);
-		}
-
-		protected override void LayoutChildren(double x, double y, double width, double height)
-		{
-			foreach (var child in Views.ToList())
-			{
-				var r = ChildRect(child, width, height);
-				child.Layout(new Rectangle(x + r.X, y + r.Y, r.Width, r.Height));
-			}
 		}
 
 		internal override Size MeasureChildren(double widthConstraint, double heightConstraint)
@@ -441,14 +433,6 @@ namespace Xamarin.Forms
 				{
 					base.Children.Add(value);
 				}
-			}
-		}
-
-		protected override void LayoutChildren(double x, double y, double width, double height)
-		{
-			if (content != null)
-			{
-				content.Layout(new Rectangle(x, y, width, height));
 			}
 		}
 
