@@ -37,8 +37,8 @@ namespace Tests
 		[Fact]
 		public void TwoDraggedLoopsPlayMixedOnTheSpeakerAndNextSavesTheSongFirstInThePlaylist()
 		{
-			var bass = Tone(440, 2, 16000);
-			var chorus = Tone(660, 2, 16000);
+			var bass = Tone(440, 3.5, 16000);
+			var chorus = Tone(660, 3.5, 16000);
 			Assets(("Sounds/Instrument/Bass/ITT_1.wav", Wav(bass)), ("Sounds/Instrument/Chorus/ITT_2.wav", Wav(chorus)));
 			var speaker = Path.Combine(home, "speaker.wav");
 			Environment.SetEnvironmentVariable("MUSICMAKER_SPEAKER", speaker);

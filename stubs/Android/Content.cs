@@ -1,4 +1,4 @@
-// Stand-in for Android.Content, Android.App, Android.Net and Android.Util: the app's context, resources, assets, manifest and activities.
+// Stand-in for Android.Content, Android.Net and Android.Util: the app's context, resources, assets, manifest and activities.
 using System;
 using System.Collections.Generic;
 using System.IO;
