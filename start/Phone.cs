@@ -570,6 +570,7 @@ namespace Start
 			var origin = Position(slider);
 			var touch = new Touch(seekBar, origin, origin.X + slider.Width * slider.Value, origin.Y + slider.Height / 2);
 			touch.Send(MotionEventActions.Down);
+			Wait(0.1);
 			touch.X = origin.X + slider.Width * fraction;
 			seekBar.Progress = (int)(fraction * seekBar.Max);
 			slider.Value = slider.Minimum + fraction * (slider.Maximum - slider.Minimum);

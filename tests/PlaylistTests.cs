@@ -57,10 +57,8 @@ namespace Tests
 			Do("tap icon_song_detail_next", "tap icon_song_detail_next", "tap icon_song_detail_next");
 			Assert.Equal(2, Home.playlistIndex);
 			Assert.Contains("media play " + Path.Combine(Documents, "reward_bff.mp3"), Output);
-			Do("wait 2.5");
-			Assert.False(Home.audioPlayer.IsPlaying());
+			WaitFor(() => !Home.audioPlayer.IsPlaying() && Screen().Contains("Image btn_stop [hidden]"));
 			screen = Screen();
-			Assert.Contains("Image btn_stop [hidden]", screen);
 			Assert.Contains("Image icon_song_detail_next [opacity 0.5] [disabled]", screen);
 			Assert.Contains("Image icon_song_detail_previous\n", screen);
 
@@ -147,9 +145,7 @@ namespace Tests
 
 			Do("tap btn_play");
 			Assert.Contains("media play " + Path.Combine(Documents, "reward_bff.mp3"), Output);
-			Do("wait 2.5");
-			Assert.False(Home.audioPlayer.IsPlaying());
-			Assert.Contains("Image btn_stop [hidden]", Screen());
+			WaitFor(() => !Home.audioPlayer.IsPlaying() && Screen().Contains("Image btn_stop [hidden]"));
 
 			Do("swipe 2");
 			Assert.Contains("Image icon_delete_song\n", Screen());

@@ -34,7 +34,7 @@ namespace Tests
 			WaitFor("CustomFontLabel Record Your Vocals");
 			Do("tap Okay");
 			WaitFor("Label Use your headphones to record your vocals!");
-			Do("tap Okay", "tap btn_record", "wait 5.5", "tap btn_record_flash");
+			Do("tap Okay", "tap btn_record", "wait 6.5", "tap btn_record_flash");
 
 			var recording = Config.GetRecordingFilePath(Id());
 			Assert.Contains("slot 1 User no_effect 5.00s", Screen());
@@ -66,7 +66,7 @@ namespace Tests
 			Settings.FirstTimeVoiceDrawer = false;
 			Start();
 
-			Do("tap launch_btn", "tap panel_record", "tap btn_record", "wait 3.3", "tap btn_record_flash");
+			Do("tap launch_btn", "tap panel_record", "tap btn_record", "wait 4", "tap btn_record_flash");
 
 			Assert.Contains("slot 1 empty", Screen());
 			Assert.Matches(@"Image btn_record\n", Screen());
@@ -84,7 +84,7 @@ namespace Tests
 			Settings.FirstTimeVoiceDrawer = false;
 			Start();
 
-			Do("tap launch_btn", "tap panel_bass", "drag ITT_1 1", "tap btn_drawer", "tap panel_record", "tap btn_audio_normal", "tap btn_record", "wait 4.8", "tap btn_record_flash");
+			Do("tap launch_btn", "tap panel_bass", "drag ITT_1 1", "tap btn_drawer", "tap panel_record", "tap btn_audio_normal", "tap btn_record", "wait 5.8", "tap btn_record_flash");
 			var song = ReadWav(speaker);
 			Assert.Equal(88200, song.Length);
 			Assert.True(song.All(s => s == 0));
