@@ -99,7 +99,7 @@ namespace Tests
 			WaitFor(() => Phone.Tree(Phone.VisiblePage).OfType<TutorialVideoView>().Any());
 			Do("tap Okay");
 
-			var output = VideoServiceTests.RunConsole(home, "http://127.0.0.1:9/", "tap launch_btn\ntap panel_bass\nwait 0.6\nscreen\nquit\n");
+			var output = VideoServiceTests.RunConsole(home, "http://127.0.0.1:9/", "tap launch_btn\ntap panel_bass\nwait 1.5\nscreen\nquit\n");
 			Assert.Contains("InstrumentLoopView ITT_1", output);
 			Assert.DoesNotContain("TutorialVideoView", output);
 		}

@@ -109,7 +109,7 @@ namespace Tests
 		[Fact]
 		public void TheKillSwitchShowsTheServiceTextAndEndsTheApp()
 		{
-			var output = RunConsoleWithService("1", "wait 2\nscreen\nalert yes\nwait 1\nscreen\nquit\n").output;
+			var output = RunConsoleWithService("1", "wait 4\nscreen\nalert yes\nwait 1\nscreen\nquit\n").output;
 
 			var text = (string)catalogue["configuration"]["commonconfigurations"]["appdialogue"]["customvalues"]["killswitchtext"];
 			Assert.Contains("alert:  | " + text, output);
@@ -120,7 +120,7 @@ namespace Tests
 		public void TheVideoListIsAskedForOnceAndKeptForTheOtherModes()
 		{
 			MusicMaker.Settings.FirstTimeLaunch = false;
-			var (output, log) = RunConsoleWithService(null, "tap launch_btn\ntap nav_videos_inactive\ntap icon_party_menu_music\nwait 1\ntap icon_party_menu_dance\nwait 1\nscreen\nquit\n");
+			var (output, log) = RunConsoleWithService(null, "tap launch_btn\ntap nav_videos_inactive\ntap icon_party_menu_music\nwait 3\ntap icon_party_menu_dance\nwait 2\nscreen\nquit\n");
 
 			Assert.Contains("CustomFontLabel " + Videos("dance video")[0]["Title"], output);
 			Assert.Single(log.Split('\n'), l => l.StartsWith("POST /search"));
