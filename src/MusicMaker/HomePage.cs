@@ -159,7 +159,6 @@ namespace MusicMaker
 			var modeBtn = CreateButton(aImageFilename, async () => {
 				Analytics.LogEvent(aEventName);
 
-				videosListLayout.Children.Clear();
 				List<RemoteVideo> videos;
 				try
 				{

@@ -11,7 +11,6 @@ namespace Xamarin.Forms
 	public static class Forms
 	{
 		public static Android.Content.Context Context { get; private set; }
-		public static bool IsInitialized { get; private set; }
 		internal static Size ScreenSize;
 		internal static readonly List<Assembly> assemblies = new List<Assembly>();
 		public static Action<Page> Shown;
@@ -29,7 +28,6 @@ namespace Xamarin.Forms
 			assemblies.Clear();
 			assemblies.Add(typeof(Forms).Assembly);
 			assemblies.Add(activity.GetType().Assembly);
-			IsInitialized = true;
 			Xamarin.Forms.Platform.Android.Platform.Init(assemblies);
 		}
 
@@ -68,11 +66,6 @@ namespace Xamarin.Forms
 		public static void Subscribe<TSender>(object subscriber, string message, Action<TSender> callback, TSender source = null) where TSender : class
 		{
 			subscriptions.Add(Tuple.Create(new WeakReference(subscriber), message, typeof(TSender), (Delegate)callback));
-		}
-
-		public static void Unsubscribe<TSender>(object subscriber, string message) where TSender : class
-		{
-			subscriptions.RemoveAll(s => s.Item1.Target == subscriber && s.Item2 == message && s.Item3 == typeof(TSender));
 		}
 
 		public static void Send<TSender>(TSender sender, string message) where TSender : class
