@@ -49,7 +49,7 @@ namespace Tests
 			Do("tap Okay", "drag ITT_1 1", "drag ITT_2 1");
 			Assert.DoesNotContain("Create Your Song", Screen());
 			Assert.Equal("ITT_1 - - - - - - -", Loops("Bass"));
-			Do("tap btn_drawer", "tap panel_chorus", "drag ITT_2 1", "tap btn_drawer", "tap btn_play");
+			Do("tap btn_drawer", "tap panel_chorus", "drag ITT_2 1", "back", "tap btn_play");
 			WaitFor("highlighted");
 
 			Assert.Equal(2, Screen().Split("highlighted").Length - 1);

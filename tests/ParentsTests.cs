@@ -58,6 +58,7 @@ namespace Tests
 		[Fact]
 		public void TutorialsPagePlaysEachVideoInItsDialogUntilOkayOrSleep()
 		{
+			File.Delete(Path.Combine(Assets(), "Videos", "Finish_Your_Song.mp4"));
 			Settings.FirstTimeLaunch = false;
 			Start();
 			Do("tap launch_btn", "tap btn_tutorials");
@@ -70,6 +71,10 @@ namespace Tests
 			Do("tap Okay");
 			Assert.False(Playing("Record_Your_Vocals.mp4"));
 			Assert.Empty(Phone.Tree(Phone.VisiblePage).OfType<TutorialVideoView>());
+
+			Do("tap btn_video 3");
+			Assert.False(Playing("Finish_Your_Song.mp4"));
+			Do("tap Okay");
 
 			Do("tap btn_video 4");
 			Assert.True(Playing("Listen_To_Your_Song.mp4"));

@@ -84,8 +84,9 @@ namespace Tests
 
 			Assert.Contains("dialog shown Processing audio...", Output);
 			var aac = Path.Combine(Documents, "Summer.aac");
-			Assert.Contains("activity android.intent.action.CHOOSER INTENT=[android.intent.action.SEND type=audio/aac", Output);
-			Assert.Contains("STREAM=file://" + aac, Output);
+			Assert.Contains("activity android.intent.action.CHOOSER INTENT=[android.intent.action.SEND type=audio/aac flags=GrantReadUriPermission", Output);
+			Assert.Contains("STREAM=content://com.lego.friends.musicmaker.fileprovider/songs/Summer.aac", Output);
+			Assert.Equal(UnixFileMode.None, File.GetUnixFileMode(aac) & UnixFileMode.OtherRead);
 			var bytes = File.ReadAllBytes(aac);
 			var pcm = new MemoryStream();
 			for (int at = 0; at < bytes.Length;)
@@ -116,9 +117,11 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ImageResizerMakesAJpegOfTheAskedSize()
+		public void ImageResizerMakesAJpegOfTheAskedSizeFittedOrOnASquareOfItsDarkenedSelf()
 		{
-			var png = SKImage.FromBitmap(new SKBitmap(300, 200)).Encode(SKEncodedImageFormat.Png, 100).ToArray();
+			var red = new SKBitmap(300, 200);
+			red.Erase(SKColors.Red);
+			var png = SKImage.FromBitmap(red).Encode(SKEncodedImageFormat.Png, 100).ToArray();
 
 			var jpeg = XamFormsImageResize.ImageResizer.ResizeImage(png, 120, 80);
 
@@ -126,6 +129,12 @@ namespace Tests
 			{
 				Assert.Equal((SKEncodedImageFormat.Jpeg, 120, 80), (codec.EncodedFormat, codec.Info.Width, codec.Info.Height));
 			}
+			var fitted = SKBitmap.Decode(XamFormsImageResize.ImageResizer.ResizeImage(png, 120, 120, aspectFit: true));
+			Assert.Equal((120, 80), (fitted.Width, fitted.Height));
+			var square = SKBitmap.Decode(XamFormsImageResize.ImageResizer.ResizeImage(png, 120, 120, aspectFit: true, squareBgBlend: true));
+			Assert.Equal((120, 120), (square.Width, square.Height));
+			Assert.InRange(square.GetPixel(60, 5).Red, 110, 160);
+			Assert.InRange(square.GetPixel(60, 60).Red, 230, 255);
 		}
 	}
 }

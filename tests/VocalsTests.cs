@@ -74,7 +74,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void AMutedRecordingPlaysTheSongSilentlyAndSnailReplacesRobotWithALoop40PercentLonger()
+		public void AMutedRecordingPlaysTheSongSilentlyAndSnailReplacesRobotWithALoopAt60PercentTempo()
 		{
 			Assets(("Sounds/Instrument/Bass/ITT_1.wav", Wav(Tone(440, 1))));
 			var speaker = Path.Combine(home, "speaker.wav");
@@ -90,7 +90,7 @@ namespace Tests
 			Assert.True(song.All(s => s == 0));
 
 			Do("tap icon_voice_robot_normal", "tap icon_voice_snail_normal");
-			Assert.Contains("slot 1 User snail 6.30s", Screen());
+			Assert.Contains("slot 1 User snail 7.50s", Screen());
 			Assert.False(File.Exists(Config.GetRecordingWithEffectFilePath(Id(), "robot")));
 			Assert.True(File.Exists(Config.GetRecordingWithEffectFilePath(Id(), "snail")));
 		}

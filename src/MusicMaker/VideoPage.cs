@@ -47,7 +47,7 @@ namespace MusicMaker
 			var browser = new CustomWebView();
 
 			var src = new HtmlWebViewSource();
-			string containingHtml = "<embed id=\"yt\" src=\"https://www.youtube.com/watch?v=qEZ-60xA-eU\" type=\"application/x-shockwave-flash\" width=\"300\" height=\"150\"></embed>";
+			string containingHtml = "<embed id=\"yt\" src=\"" + System.Net.WebUtility.HtmlEncode(aYouTubeUrl) + "\" type=\"application/x-shockwave-flash\" width=\"300\" height=\"150\"></embed>";
 			src.Html = containingHtml;
 			browser.Source = src;
 

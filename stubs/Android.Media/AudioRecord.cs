@@ -67,6 +67,11 @@ namespace Android.Media
 			}
 		}
 
+		public void Release()
+		{
+			Stop();
+		}
+
 		public async Task<int> ReadAsync(byte[] audioData, int offsetInBytes, int sizeInBytes)
 		{
 			byte[] data;

@@ -48,6 +48,13 @@ namespace Android.Media
 		Encode = 1
 	}
 
+	[System.Flags]
+	public enum MediaCodecBufferFlags
+	{
+		None = 0,
+		EndOfStream = 4
+	}
+
 	public enum MediaCodecInfoState
 	{
 		OutputBuffersChanged = -3,

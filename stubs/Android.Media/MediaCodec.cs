@@ -1,4 +1,4 @@
-// Stand-in for Android.Media.MediaCodec (Xamarin.Android): an "encoder" with no codec; each queued input buffer comes back unchanged, in output buffers of at most one AAC frame's input (1024 stereo 16-bit samples), so an ADTS frame length fits.
+// Stand-in for Android.Media.MediaCodec (Xamarin.Android): an "encoder" with no codec; each queued input buffer comes back unchanged, in output buffers of at most one AAC frame's input (1024 stereo 16-bit samples), so an ADTS frame length fits; like an AAC encoder's lookahead, the last frame queued comes out only after the next one or the end of stream.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -10,7 +10,7 @@ namespace Android.Media
 	public class MediaCodec : Java.Lang.Object
 	{
 		private const int BufferCount = 2;
-		private const int BufferCapacity = 262144;
+		private const int BufferCapacity = 8192;
 		private const int FrameBytes = 4096;
 
 		public class BufferInfo : Java.Lang.Object
@@ -18,6 +18,7 @@ namespace Android.Media
 			public int Offset;
 			public int Size;
 			public long PresentationTimeUs;
+			public MediaCodecBufferFlags Flags;
 		}
 
 		private struct QueuedInput
@@ -27,6 +28,7 @@ namespace Android.Media
 			public int Size;
 			public long PresentationTimeUs;
 			public bool Last;
+			public bool EndOfStream;
 		}
 
 		private readonly object stateLock = new object();
@@ -36,9 +38,11 @@ namespace Android.Media
 		private readonly bool[] outputFree = new bool[BufferCount];
 		private readonly int[] outputSizes = new int[BufferCount];
 		private readonly long[] outputTimes = new long[BufferCount];
+		private readonly MediaCodecBufferFlags[] outputFlags = new MediaCodecBufferFlags[BufferCount];
 		private readonly Queue<int> pendingOutputs = new Queue<int>();
 		private readonly Queue<QueuedInput> waitingInputs = new Queue<QueuedInput>();
 		private bool started;
+		private bool endOfStream;
 
 		private MediaCodec()
 		{
@@ -124,7 +128,7 @@ namespace Android.Media
 			}
 		}
 
-		public void QueueInputBuffer(int index, int offset, int size, long presentationTimeUs, int flags)
+		public void QueueInputBuffer(int index, int offset, int size, long presentationTimeUs, MediaCodecBufferFlags flags)
 		{
 			lock (stateLock)
 			{
@@ -139,8 +143,9 @@ namespace Android.Media
 				}
 				for (int done = 0; done == 0 || done < size; done += FrameBytes)
 				{
-					waitingInputs.Enqueue(new QueuedInput { Index = index, Offset = offset + done, Size = Math.Min(FrameBytes, size - done), PresentationTimeUs = presentationTimeUs, Last = done + FrameBytes >= size });
+					waitingInputs.Enqueue(new QueuedInput { Index = index, Offset = offset + done, Size = Math.Min(FrameBytes, size - done), PresentationTimeUs = presentationTimeUs, Last = done + FrameBytes >= size, EndOfStream = (flags & MediaCodecBufferFlags.EndOfStream) != 0 && done + FrameBytes >= size });
 				}
+				endOfStream |= (flags & MediaCodecBufferFlags.EndOfStream) != 0;
 				Pass();
 			}
 		}
@@ -158,6 +163,7 @@ namespace Android.Media
 				info.Offset = 0;
 				info.Size = outputSizes[index];
 				info.PresentationTimeUs = outputTimes[index];
+				info.Flags = outputFlags[index];
 				return index;
 			}
 		}
@@ -178,7 +184,7 @@ namespace Android.Media
 
 		private void Pass()
 		{
-			while (waitingInputs.Count > 0)
+			while (waitingInputs.Count > (endOfStream ? 0 : 1))
 			{
 				int output = Array.IndexOf(outputFree, true);
 				if (output < 0)
@@ -193,6 +199,7 @@ namespace Android.Media
 				outputFree[output] = false;
 				outputSizes[output] = input.Size;
 				outputTimes[output] = input.PresentationTimeUs;
+				outputFlags[output] = input.EndOfStream ? MediaCodecBufferFlags.EndOfStream : 0;
 				pendingOutputs.Enqueue(output);
 				inputFree[input.Index] |= input.Last;
 			}
@@ -208,6 +215,7 @@ namespace Android.Media
 			}
 			pendingOutputs.Clear();
 			waitingInputs.Clear();
+			endOfStream = false;
 		}
 
 		private void CheckStarted()

@@ -1,4 +1,4 @@
-// Stand-in for Android.Media.MediaPlayer (Xamarin.Android): plays nothing audible; an mp3 "plays" for its length (read with NLayer), a video until stopped.
+// Stand-in for Android.Media.MediaPlayer (Xamarin.Android): plays nothing audible; an mp3 "plays" for its length (read with NLayer), a video until stopped; stop() before prepare() throws, as on Android.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -24,6 +24,7 @@ namespace Android.Media
 		private bool isPlaying;
 		private Timer timer;
 		private int generation;
+		private bool prepared;
 
 		public event EventHandler Completion;
 
@@ -141,6 +142,7 @@ namespace Android.Media
 						}
 					}
 				}
+				prepared = true;
 			}
 		}
 
@@ -187,6 +189,10 @@ namespace Android.Media
 			bool wasPlaying;
 			lock (stateLock)
 			{
+				if (!prepared)
+				{
+					throw new Java.Lang.IllegalStateException("stop called in an unprepared state");
+				}
 				name = DataSource;
 				wasPlaying = Halt();
 				startPosition = 0;
@@ -204,6 +210,7 @@ namespace Android.Media
 				Halt();
 				startPosition = 0;
 				duration = -1;
+				prepared = false;
 				sourceAsset = null;
 				sourcePath = null;
 				DataSource = null;

@@ -1,4 +1,4 @@
-// Stand-in for Android.Content, Android.Net and Android.Util: the app's context, resources, assets, manifest and activities.
+// Stand-in for Android.Content, Android.Net, Android.Util and the support library's FileProvider: the app's context, resources, assets, manifest, activities and shared files.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,6 +48,12 @@ namespace Android.Net
 
 namespace Android.Content
 {
+	[Flags]
+	public enum ActivityFlags
+	{
+		GrantReadUriPermission = 1,
+	}
+
 	public enum FileCreationMode
 	{
 		Private = 0,
@@ -82,6 +88,7 @@ namespace Android.Content
 		public string Type { get; private set; }
 		public Android.Net.Uri Data { get; set; }
 		public Type Component { get; private set; }
+		public ActivityFlags Flags { get; private set; }
 
 		public Intent()
 		{
@@ -100,6 +107,12 @@ namespace Android.Content
 		public Intent SetType(string type)
 		{
 			Type = type;
+			return this;
+		}
+
+		public Intent AddFlags(ActivityFlags flags)
+		{
+			Flags |= flags;
 			return this;
 		}
 
@@ -134,6 +147,7 @@ namespace Android.Content
 			var parts = new List<string> { Component != null ? Component.Name : Action };
 			if (Type != null) parts.Add("type=" + Type);
 			if (Data != null) parts.Add("data=" + Data);
+			if (Flags != 0) parts.Add("flags=" + Flags);
 			parts.AddRange(Extras.Select(e => e.Key.Replace("android.intent.extra.", "") + "=" + (e.Value is Intent ? "[" + e.Value + "]" : e.Value)));
 			return string.Join(" ", parts);
 		}
@@ -155,12 +169,43 @@ namespace Android.Content
 
 		public Stream OpenFileOutput(string name, FileCreationMode mode)
 		{
-			return new FileStream(Path.Combine(FilesDir.AbsolutePath, name), FileMode.Create);
+			var path = Path.Combine(FilesDir.AbsolutePath, name);
+			var stream = new FileStream(path, FileMode.Create);
+			File.SetUnixFileMode(path, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.GroupRead | UnixFileMode.GroupWrite | (mode == FileCreationMode.WorldReadable ? UnixFileMode.OtherRead : UnixFileMode.None));
+			return stream;
 		}
 
 		public virtual void StartActivity(Intent intent)
 		{
 			Android.App.Activity.Launch(intent, null, 0);
+		}
+	}
+}
+
+namespace Android.Support.V4.Content
+{
+	public class FileProvider
+	{
+		static readonly XNamespace android = "http://schemas.android.com/apk/res/android";
+
+		public static Android.Net.Uri GetUriForFile(Android.Content.Context context, string authority, Java.IO.File file)
+		{
+			var provider = context.PackageManager.manifest.Descendants("provider").FirstOrDefault(p => (string)p.Attribute(android + "authorities") == authority);
+			var paths = provider == null ? null : provider.Elements("meta-data").FirstOrDefault(m => (string)m.Attribute(android + "name") == "android.support.FILE_PROVIDER_PATHS");
+			if (paths == null)
+			{
+				throw new Java.Lang.IllegalArgumentException("Couldn't find meta-data for provider with authority " + authority);
+			}
+			var xml = ((string)paths.Attribute(android + "resource")).Substring(1) + ".xml";
+			foreach (var root in XDocument.Load(Path.Combine(AppContext.BaseDirectory, "Resources", xml)).Root.Elements("files-path"))
+			{
+				var relative = Path.GetRelativePath(Path.GetFullPath(Path.Combine(context.FilesDir.AbsolutePath, (string)root.Attribute("path"))), file.AbsolutePath);
+				if (!relative.StartsWith(".."))
+				{
+					return Android.Net.Uri.Parse("content://" + authority + "/" + (string)root.Attribute("name") + "/" + string.Join("/", relative.Split('/').Select(System.Uri.EscapeDataString)));
+				}
+			}
+			throw new Java.Lang.IllegalArgumentException("Failed to find configured root that contains " + file.AbsolutePath);
 		}
 	}
 }

@@ -146,6 +146,20 @@ namespace Java.Lang
 		}
 	}
 
+	public class IllegalArgumentException : Exception
+	{
+		public IllegalArgumentException(string message = null) : base(message)
+		{
+		}
+	}
+
+	public class IllegalStateException : Exception
+	{
+		public IllegalStateException(string message = null) : base(message)
+		{
+		}
+	}
+
 	public static class JavaSystem
 	{
 		public static void LoadLibrary(string libname)

@@ -120,6 +120,7 @@ namespace Un4seen.Bass
 		public bool Playing;
 		public FileStream Encoder;
 		public int EncoderHandle;
+		public int Source;
 		public readonly Dictionary<BASSAttribute, float> Attributes = new Dictionary<BASSAttribute, float>();
 		public readonly Dictionary<int, BASSFXType> Effects = new Dictionary<int, BASSFXType>();
 		public readonly List<object> FxParameters = new List<object>();
@@ -318,6 +319,21 @@ namespace Un4seen.Bass
 		{
 			long frames = (long)Math.Floor(seconds * channel.Rate + 1e-6);
 			return frames * channel.BlockAlign;
+		}
+
+		public static bool BASS_StreamFree(int handle)
+		{
+			lock (sync)
+			{
+				BassChannel channel = FindChannel(handle);
+				if (channel == null)
+					return false;
+				CloseEncoder(channel);
+				channels.Remove(handle);
+				if ((channel.Flags & BASSFlag.BASS_FX_FREESOURCE) != 0)
+					channels.Remove(channel.Source);
+				return true;
+			}
 		}
 
 		public static bool BASS_ChannelPlay(int handle, bool restart)

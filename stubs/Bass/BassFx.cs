@@ -21,6 +21,7 @@ namespace Un4seen.Bass.AddOn.Fx
 				tempo.Data = source.Data;
 				tempo.Length = source.Length;
 				tempo.Position = source.Position;
+				tempo.Source = channel;
 				return Bass.AddChannel(tempo);
 			}
 		}

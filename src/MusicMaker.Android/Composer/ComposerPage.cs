@@ -274,6 +274,7 @@ namespace MusicMaker
 
             if (CloseInstruments())
             {
+                this.IsEnabled = true;
                 return true;
             }
             if (audioPlayer.IsPlaying())

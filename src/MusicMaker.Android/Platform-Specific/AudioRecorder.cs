@@ -20,7 +20,7 @@ namespace MusicMaker.Abstractions
 		private byte[] buffer;
 
 		private bool isRecording;
-		private bool isStopping;
+		private volatile bool isStopping;
 
 		private int bytesRecorded;
 
@@ -34,12 +34,17 @@ namespace MusicMaker.Abstractions
 		}
 		public void Prepare()
 		{
+			if (recorder != null)
+			{
+				recorder.Release();
+			}
 			buffer = new byte[AudioRecord.GetMinBufferSize(44100, ChannelIn.Stereo, Android.Media.Encoding.Pcm16bit)];
 			recorder = new AudioRecord(Android.Media.AudioSource.Mic, 44100, ChannelIn.Stereo, Android.Media.Encoding.Pcm16bit, buffer.Length);
 		}
 
 		public void Record()
 		{
+			isStopping = false;
 			var asyncRecord = Task.Run(() => RecordAsync());
 		}
 
@@ -53,11 +58,14 @@ namespace MusicMaker.Abstractions
 				bytesRecorded = 0;
 
 				isRecording = true;
-				isStopping = false;
 
 				while (!isStopping && bytesRecorded < MAX_RECORDING_SIZE)
 				{
 					var bytesRead = await recorder.ReadAsync(buffer, 0, buffer.Length);
+					if (bytesRead < 0)
+					{
+						break;
+					}
 
 					await fileOut.WriteAsync(buffer, 0, bytesRead);
 
@@ -70,6 +78,7 @@ namespace MusicMaker.Abstractions
 				isRecording = false;
 
 				recorder.Stop();
+				recorder.Release();
 
 				Device.BeginInvokeOnMainThread(() => trackDeck.OnTrackFinishedRecording());
 			}

@@ -27,7 +27,10 @@ namespace MusicMaker.Abstractions.Droid
 			{
 			}
 
-			Customize();
+			if (e.NewElement != null)
+			{
+				Customize();
+			}
 		}
 
 		protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -91,7 +94,7 @@ namespace MusicMaker.Abstractions.Droid
 			}
 			else if (l.VoiceEffectImageName != null)
 			{
-				layerdrawable.SetLayerInset(2, 8, 0, 0, 8);
+				layerdrawable.SetLayerInset(drawables.Count - 1, 8, 0, 0, 8);
 			}
 
 			this.SetBackgroundDrawable(layerdrawable);

@@ -12,6 +12,7 @@ using Android.App;
 using MusicMaker.Abstractions;
 using MusicMaker.Droid;
 using Acr.UserDialogs;
+using Android.Support.V4.Content;
 using File = Java.IO.File;
 
 namespace MusicMaker.Abstractions
@@ -31,7 +32,8 @@ namespace MusicMaker.Abstractions
 
 			// Add data to the intent, the receiving app will decide what to do with it.
 			shareIntent.PutExtra(Intent.ExtraSubject, L10n.Localize("IMadeThisForYou"));
-			shareIntent.PutExtra(Intent.ExtraStream, Android.Net.Uri.FromFile(file));
+			shareIntent.PutExtra(Intent.ExtraStream, FileProvider.GetUriForFile(Forms.Context, Forms.Context.PackageName + ".fileprovider", file));
+			shareIntent.AddFlags(ActivityFlags.GrantReadUriPermission);
 
 			shareIntent.PutExtra(Intent.ExtraText, L10n.Localize("CheckOutThisSpecialSong"));
 
@@ -57,7 +59,7 @@ namespace MusicMaker.Abstractions
 			var filename = GenerateFilenameForSong(name, composition);
 
 			using (var aIn = MusicMaker.Open(Config.GetRewardPath(composition)))
-			using (var aOut = Android.App.Application.Context.OpenFileOutput(filename, FileCreationMode.WorldReadable))
+			using (var aOut = Android.App.Application.Context.OpenFileOutput(filename, FileCreationMode.Private))
 			{
 				await aIn.CopyToAsync(aOut);
 			}

@@ -58,6 +58,10 @@ namespace MusicMaker
 
 			var tapGestureRecognizer = new TapGestureRecognizer ();
 			tapGestureRecognizer.Tapped += async (s, e) => {
+				if (!playBtn.IsEnabled) {
+					return;
+				}
+				playBtn.IsEnabled = false;
 				var progress = Acr.UserDialogs.UserDialogs.Instance.Loading ();
 				progress.Show ();
 				// Track entered
@@ -73,6 +77,7 @@ namespace MusicMaker
 				App.PlaySoundEffect ("btn_press");
 				progress.Hide ();
 				await Navigation.PushAsync (page);
+				playBtn.IsEnabled = true;
 			};
 			playBtn.GestureRecognizers.Add (tapGestureRecognizer);
 			layout.Children.Add (playBtn);

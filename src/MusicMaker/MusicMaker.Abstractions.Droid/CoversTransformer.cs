@@ -17,7 +17,7 @@ namespace MusicMaker.Abstractions.Droid
 		public void TransformPage (View page, float position) {
 			position -= (float)paddingOffset / (float)page.Width;
 
-			if (position >= -1 || position <= 1) {
+			if (position >= -1 && position <= 1) {
 				page.ScaleX = page.ScaleY = 1f - 0.15f * (float)Math.Abs (position);
 			}
 		}

@@ -104,6 +104,8 @@ namespace MusicMaker.Abstractions
 
 			for (int i = 0; i <= numLoops; i++)
 			{
+				Array.Clear(buffers.samples, 0, buffers.samples.Length);
+
 				//Apply instruments
 				await applyInstruments(i);
 
@@ -145,7 +147,7 @@ namespace MusicMaker.Abstractions
 		{
 			// Calculate byte rect for this loop instance
 			long size;
-			long position = loop.index.LongValue() * LOOP_SIZE_16;
+			long position = 0;
 			string file = Config.GetLoopFilePath(loop.track.instrument.identifier, loop.value);
 
 			if (File.Exists(file))
@@ -161,21 +163,22 @@ namespace MusicMaker.Abstractions
 				while ((sample = await fileInputStream.ReadAsync(buff, bytesRead, 2)) > 0)
 				{
 					bytesRead += sample;
-					buffer[0] = (ushort)((buff[0] & 0xff) | ((buff[1] << 8) & 0xff00));
-					applySample((int)(position >> 1), buffer[0]);
+					buffer[0] = (ushort)((buff[bytesRead - 2] & 0xff) | ((buff[bytesRead - 1] << 8) & 0xff00));
+					applySample((int)(position >> 1), (short)buffer[0]);
 					position += 2;
-					if (position >= size)
+					if (position >= LOOP_SIZE_16)
 					{
 						position = 0;
 					}
 				}
+				fileInputStream.Close();
 			}
 		}
 
 		private async Task applyRecord(int loopIndex)
 		{
 			String file = Config.GetRecordingFilePath(composition.identifier);
-			int size, buffPos = 0;
+			int size;
 
 			if (File.Exists(file))
 			{
@@ -184,6 +187,7 @@ namespace MusicMaker.Abstractions
 
 				byte[] buffer = new byte[buffers.buffer16.Length];
 				int bytesRead = await input.ReadAsync(buffer, 0, buffer.Length);
+				input.Close();
 
 				foreach (Track track in instrumentTracks)
 				{
@@ -193,12 +197,11 @@ namespace MusicMaker.Abstractions
 						{
 							if (loop != null)
 							{
-								long position = loop.index.LongValue() * LOOP_SIZE_16;
+								long position = 0;
 
-								foreach (byte b in buffer)
+								for (int b = 0; b + 1 < bytesRead; b += 2)
 								{
-									buffers.buffer16[buffPos++] = b;
-									byte v = buffers.buffer16[buffPos++] = (byte)(b >> 8);
+									short v = (short)(buffer[b] | buffer[b + 1] << 8);
 									applySample((int)(position >> 1), v, 12.5f);
 
 									position += 2;
@@ -216,7 +219,7 @@ namespace MusicMaker.Abstractions
 
 		private void applySample(int index, int sample, float boost = 1)
 		{
-			buffers.samples[index] += boost * sample / 2147483647f;
+			buffers.samples[index] += boost * sample / 32768f;
 			if (buffers.samples[index] > 1)
 			{
 				buffers.samples[index] = 1;

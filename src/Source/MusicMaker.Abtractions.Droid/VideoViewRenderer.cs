@@ -62,7 +62,7 @@ namespace MusicMaker.Abstractions.Droid
 
 		void CreatePlayer ()
 		{
-			if (player == null && view.Filename != null) {
+			if (player == null && view.Filename != null && view.ShouldPlay) {
 				try {
 					player = new MediaPlayer ();
 					MusicMaker.SetDataSource (player, "Videos/" + view.Filename);
@@ -74,6 +74,8 @@ namespace MusicMaker.Abstractions.Droid
 					}
 				} catch (Java.Lang.Exception e) {
 					e.PrintStackTrace ();
+					player.Release ();
+					player = null;
 				}
 			}
 		}

@@ -26,7 +26,7 @@ namespace XamFormsImageResize
 		public static byte[] ResizeImage(byte[] imageData, float width, float height, float scale = 1.0f, bool aspectFit = false, bool squareBgBlend = false)
 		{
 
-			return ResizeImageAndroid(imageData, width, height, aspectFit, squareBgBlend);
+			return ResizeImageAndroid(imageData, width * scale, height * scale, aspectFit, squareBgBlend);
 			
 		}
 
@@ -35,6 +35,24 @@ namespace XamFormsImageResize
 			// Load the bitmap
 			Android.Graphics.Bitmap originalImage = Android.Graphics.BitmapFactory.DecodeByteArray(imageData, 0, imageData.Length);
 			Android.Graphics.Bitmap resizedImage = Android.Graphics.Bitmap.CreateScaledBitmap(originalImage, (int)width, (int)height, false);
+
+			if (aspectFit)
+			{
+				float fit = System.Math.Min(width / originalImage.Width, height / originalImage.Height);
+				resizedImage = Android.Graphics.Bitmap.CreateScaledBitmap(originalImage, (int)(originalImage.Width * fit), (int)(originalImage.Height * fit), false);
+			}
+
+			if (squareBgBlend)
+			{
+				float fill = System.Math.Max(width / originalImage.Width, height / originalImage.Height);
+				var background = Android.Graphics.Bitmap.CreateBitmap((int)width, (int)height, Android.Graphics.Bitmap.Config.Argb8888);
+				var canvas = new Canvas(background);
+				var paint = new Paint();
+				paint.SetColorFilter(new PorterDuffColorFilter(Android.Graphics.Color.ParseColor("#888888"), PorterDuff.Mode.Multiply));
+				canvas.DrawBitmap(originalImage, new Rect(0, 0, originalImage.Width, originalImage.Height), new RectF((width - originalImage.Width * fill) / 2, (height - originalImage.Height * fill) / 2, (width + originalImage.Width * fill) / 2, (height + originalImage.Height * fill) / 2), paint);
+				canvas.DrawBitmap(resizedImage, (width - resizedImage.Width) / 2, (height - resizedImage.Height) / 2, null);
+				resizedImage = background;
+			}
 
 			using (var ms = new MemoryStream())
 			{

@@ -641,7 +641,7 @@ namespace MusicMaker
 
         public void OnTrackLoopFinishedPlaying()
         {
-            InstrumentTrackLoop currentTrackLoop = trackLoopsLayout.Children[currentLoopIndex] as InstrumentTrackLoop;
+            InstrumentTrackLoop currentTrackLoop = trackLoopsLayout.Children[Math.Min(currentLoopIndex, trackLoopsLayout.Children.Count - 1)] as InstrumentTrackLoop;
             currentTrackLoop.Highlight(false);
 
             int maxLoopCount = 8;
@@ -732,10 +732,11 @@ namespace MusicMaker
 
                 UpdateRecordingLoopDuration(duration);
 
-                int fout = fin;
+                int fout = fin, fx;
 
                 if (aVoiceEffectId == "no_effect")
                 {
+                    Bass.BASS_StreamFree(fin);
                     return;
                 }
                 else if (aVoiceEffectId == "monster")
@@ -745,25 +746,25 @@ namespace MusicMaker
                 }
                 else if (aVoiceEffectId == "telephone")
                 {
-                    Bass.BASS_ChannelSetFX(fin, BASSFXType.BASS_FX_DX8_DISTORTION, 0);
+                    fx = Bass.BASS_ChannelSetFX(fin, BASSFXType.BASS_FX_DX8_DISTORTION, 0);
 
                     BASS_DX8_DISTORTION fxDistort = new BASS_DX8_DISTORTION();
                     fxDistort.Preset_Default();
-                    Bass.BASS_FXSetParameters(fin, fxDistort);
+                    Bass.BASS_FXSetParameters(fx, fxDistort);
                 }
                 else if (aVoiceEffectId == "megaphone")
                 {
-                    Bass.BASS_ChannelSetFX(fin, BASSFXType.BASS_FX_DX8_DISTORTION, 0);
+                    fx = Bass.BASS_ChannelSetFX(fin, BASSFXType.BASS_FX_DX8_DISTORTION, 0);
 
                     BASS_DX8_DISTORTION fxDistort = new BASS_DX8_DISTORTION();
                     fxDistort.fEdge = 75;
-                    Bass.BASS_FXSetParameters(fin, fxDistort);
+                    Bass.BASS_FXSetParameters(fx, fxDistort);
 
-                    Bass.BASS_ChannelSetFX(fin, BASSFXType.BASS_FX_DX8_ECHO, 0);
+                    fx = Bass.BASS_ChannelSetFX(fin, BASSFXType.BASS_FX_DX8_ECHO, 0);
 
                     BASS_DX8_ECHO fxEcho = new BASS_DX8_ECHO();
                     fxEcho.fWetDryMix = 50;
-                    Bass.BASS_FXSetParameters(fin, fxEcho);
+                    Bass.BASS_FXSetParameters(fx, fxEcho);
                 }
                 else if (aVoiceEffectId == "autotune")
                 {
@@ -772,30 +773,30 @@ namespace MusicMaker
                     Bass.BASS_ChannelSetAttribute(fout, BASSAttribute.BASS_ATTRIB_TEMPO_OPTION_SEQUENCE_MS, 50);
                     Bass.BASS_ChannelSetAttribute(fout, BASSAttribute.BASS_ATTRIB_TEMPO_OPTION_SEEKWINDOW_MS, 8);
 
-                    Bass.BASS_ChannelSetFX(fout, BASSFXType.BASS_FX_DX8_COMPRESSOR, 0);
+                    fx = Bass.BASS_ChannelSetFX(fout, BASSFXType.BASS_FX_DX8_COMPRESSOR, 0);
 
                     BASS_DX8_COMPRESSOR fxCompression = new BASS_DX8_COMPRESSOR();
                     fxCompression.Preset_HardCommercial(); // Use preset data. It's easiest method.
-                    Bass.BASS_FXSetParameters(fout, fxCompression);
+                    Bass.BASS_FXSetParameters(fx, fxCompression);
 
-                    Bass.BASS_ChannelSetFX(fout, BASSFXType.BASS_FX_DX8_FLANGER, 0);
+                    fx = Bass.BASS_ChannelSetFX(fout, BASSFXType.BASS_FX_DX8_FLANGER, 0);
 
                     BASS_DX8_FLANGER fxFlanger = new BASS_DX8_FLANGER();
                     fxFlanger.fWetDryMix = 75;
                     fxFlanger.fDepth = 75;
-                    Bass.BASS_FXSetParameters(fout, fxFlanger);
+                    Bass.BASS_FXSetParameters(fx, fxFlanger);
 
-                    Bass.BASS_ChannelSetFX(fout, BASSFXType.BASS_FX_DX8_GARGLE, 0);
+                    fx = Bass.BASS_ChannelSetFX(fout, BASSFXType.BASS_FX_DX8_GARGLE, 0);
 
                     BASS_DX8_GARGLE fxGaggle = new BASS_DX8_GARGLE();
                     fxGaggle.dwWaveShape = 0;
-                    Bass.BASS_FXSetParameters(fout, fxGaggle);
+                    Bass.BASS_FXSetParameters(fx, fxGaggle);
 
-                    Bass.BASS_ChannelSetFX(fout, BASSFXType.BASS_FX_DX8_PARAMEQ, 0);
+                    fx = Bass.BASS_ChannelSetFX(fout, BASSFXType.BASS_FX_DX8_PARAMEQ, 0);
 
                     BASS_DX8_PARAMEQ fxParamEQ = new BASS_DX8_PARAMEQ();
                     fxParamEQ.Preset_High();
-                    Bass.BASS_FXSetParameters(fout, fxParamEQ);
+                    Bass.BASS_FXSetParameters(fx, fxParamEQ);
                 }
                 else if (aVoiceEffectId == "squirrel")
                 {
@@ -809,10 +810,10 @@ namespace MusicMaker
                     fout = BassFx.BASS_FX_TempoCreate(fin, BASSFlag.BASS_FX_FREESOURCE | BASSFlag.BASS_STREAM_DECODE);
                     Bass.BASS_ChannelSetAttribute(fout, BASSAttribute.BASS_ATTRIB_TEMPO_PITCH, 2);
 
-                    Bass.BASS_ChannelSetFX(fout, BASSFXType.BASS_FX_DX8_REVERB, 0);
+                    fx = Bass.BASS_ChannelSetFX(fout, BASSFXType.BASS_FX_DX8_REVERB, 0);
 
                     BASS_DX8_REVERB fxReverb = new BASS_DX8_REVERB();
-                    Bass.BASS_FXSetParameters(fout, fxReverb);
+                    Bass.BASS_FXSetParameters(fx, fxReverb);
                 }
                 else if (aVoiceEffectId == "snail")
                 {
@@ -821,7 +822,7 @@ namespace MusicMaker
                     Bass.BASS_ChannelSetAttribute(fout, BASSAttribute.BASS_ATTRIB_TEMPO_OPTION_SEQUENCE_MS, 50);
                     Bass.BASS_ChannelSetAttribute(fout, BASSAttribute.BASS_ATTRIB_TEMPO_OPTION_SEEKWINDOW_MS, 8);
 
-                    double relativeSpeedDifference = duration * 40 / 100;
+                    double relativeSpeedDifference = duration * 40 / 60;
                     double newDuration = duration + relativeSpeedDifference;
 
                     UpdateRecordingLoopDuration(newDuration);
@@ -842,6 +843,7 @@ namespace MusicMaker
 
                     bufL = Bass.BASS_ChannelGetData(fout, float2, bufL);
                 }
+                Bass.BASS_StreamFree(fout);
 
                 Console.WriteLine("Finished");
 

@@ -137,6 +137,7 @@ namespace MusicMaker
 
             rewardImage = new Image();
             rewardImage.Source = GetRewardCoverImageSource(missions[0].RewardId);
+            rewardLabel.IsVisible = rewardImage.IsVisible = missions[0].RewardId != null;
 
             rewardImageLayout.Children.Add(
                 rewardImage,

@@ -81,7 +81,7 @@ namespace MusicMaker.Droid
 					int numSamples = gen.samples.Length * (bitrate / 8);
 					int n = (firstSample > currentSample ? firstSample - currentSample : 0) * (bitrate / 8);
 					int read = Math.Min (numSamples - n, totalLength - totalRead);
-					stream.Read (ba, n, read);
+					read = stream.Read (ba, n, read);
 
 					int s = 0;
 					if (bitrate == BIT_RATE_16) {
@@ -191,7 +191,7 @@ namespace MusicMaker.Droid
 
 		public int CurrentSample {
 			get {
-				return offset + position;
+				return offset;
 			}
 		}
 
@@ -258,15 +258,15 @@ namespace MusicMaker.Droid
 			int numSamples = 0;
 			ByteBuffer buffer = null;
 			byte[] header = null;
-			while (HasMore) {
-				int inputBufferIndex = encoder.DequeueInputBuffer (-1);
+			bool inputDone = false, outputDone = false;
+			while (!outputDone) {
+				int inputBufferIndex = inputDone ? -1 : encoder.DequeueInputBuffer (-1);
 				if (inputBufferIndex >= 0) {
-					byte[] xbuff = Read ();
 					buffer = encoderInputBuffers[inputBufferIndex];
-					buffer.Clear ();
-					buffer.Put (xbuff);
+					byte[] xbuff = Read (buffer);
 					numSamples += xbuff.Length / 2;
-					encoder.QueueInputBuffer (inputBufferIndex, 0, xbuff.Length, 0, 0);
+					inputDone = !HasMore;
+					encoder.QueueInputBuffer (inputBufferIndex, 0, xbuff.Length, 0, inputDone ? MediaCodecBufferFlags.EndOfStream : 0);
 				}
 				int encoderStatus = encoder.DequeueOutputBuffer (outputInfo, 10000);
 				if (encoderStatus == (int)MediaCodecInfoState.TryAgainLater) {
@@ -276,7 +276,7 @@ namespace MusicMaker.Droid
 					encoderOutputBuffers = encoder.GetOutputBuffers ();
 				} else {
 					while (encoderStatus >= 0) {
-						if (encoderOutputBuffers.Length > encoderStatus) {
+						if (encoderOutputBuffers.Length > encoderStatus && outputInfo.Size > 0) {
 							if (outputStream == null) {
 								outputStream = OpenOutputFile (name);
 							}
@@ -298,6 +298,10 @@ namespace MusicMaker.Droid
 						}
 
 						encoder.ReleaseOutputBuffer (encoderStatus, false);
+						if ((outputInfo.Flags & MediaCodecBufferFlags.EndOfStream) != 0) {
+							outputDone = true;
+							break;
+						}
 
 						encoderStatus = encoder.DequeueOutputBuffer (outputInfo, 10000);
 					}
@@ -314,10 +318,12 @@ namespace MusicMaker.Droid
 		async Task CreateWaveFileAsync(string name)
 		{
 			var outputStream = OpenOutputFile (name);
+			await outputStream.WriteAsync (new byte[WAVE.HEADER_LEN], 0, WAVE.HEADER_LEN);
 
 			int numSamples = 0;
 			while (HasMore) {
 				byte[] xbuff = Read ();
+				numSamples += xbuff.Length / 2;
 				await outputStream.WriteAsync (xbuff, 0, xbuff.Length);
 				outputStream.Flush ();
 			}
@@ -435,7 +441,7 @@ namespace MusicMaker.Droid
 			if (file.Exists ()) {
 				file.Delete ();
 			}
-			return Application.Context.OpenFileOutput(name, FileCreationMode.WorldReadable);
+			return Application.Context.OpenFileOutput(name, FileCreationMode.Private);
 		}
 
 		List<Sound> LoadSounds(Composition composition)

@@ -368,7 +368,7 @@ namespace MusicMaker
             var originalFilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), GetSongFileName(aComposition.identifier));
             if (File.Exists(originalFilePath))
             {
-                // Rename the file to the song name.
+                // Copy the file under the song name.
                 var newFilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), GetSongFileName(aComposition.songTitle));
 
                 // Remove the existing file.
@@ -377,7 +377,7 @@ namespace MusicMaker
                     File.Delete(newFilePath);
                 }
 
-                File.Move(originalFilePath, newFilePath);
+                File.Copy(originalFilePath, newFilePath);
 
                 return newFilePath;
             }

@@ -163,9 +163,12 @@ namespace MusicMaker
 			previewTimer = new System.Timers.Timer (500);
 			previewTimer.AutoReset = false;
 			previewTimer.Elapsed += (object sender, System.Timers.ElapsedEventArgs e) => {
-				Analytics.LogEvent("ComposerLoopPreviewed", false);			
-				composerPage.audioPlayer.Play (loop.instrument, loop);
 				Device.BeginInvokeOnMainThread(() => {
+					if (sender != previewTimer) {
+						return;
+					}
+					Analytics.LogEvent("ComposerLoopPreviewed", false);			
+					composerPage.audioPlayer.Play (loop.instrument, loop);
 					didDarkenLoopColor = true;
 					GradientStartColor = GradientStartColor.AddLuminosity(-0.25);
 					GradientEndColor = GradientEndColor.AddLuminosity(-0.25);
@@ -179,6 +182,7 @@ namespace MusicMaker
 			if (previewTimer != null) {
 				previewTimer.Stop ();
 				previewTimer.Close ();
+				previewTimer = null;
 			}
 			composerPage.audioPlayer.Stop ();
 			if (didDarkenLoopColor) {

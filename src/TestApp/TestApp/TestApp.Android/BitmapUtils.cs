@@ -80,8 +80,9 @@ namespace MusicMaker.Droid
 
 		public static async Task<Bitmap> DecodeUriAsync (Android.Net.Uri uri)
 		{
-			Stream stream = Application.Context.ContentResolver.OpenInputStream (uri);
-			return await BitmapFactory.DecodeStreamAsync (stream);
+			using (Stream stream = Application.Context.ContentResolver.OpenInputStream (uri)) {
+				return await BitmapFactory.DecodeStreamAsync (stream);
+			}
 		}
 
 
