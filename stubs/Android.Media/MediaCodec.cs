@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using Java.Nio;
 
@@ -42,7 +43,6 @@ namespace Android.Media
 		private readonly Queue<int> pendingOutputs = new Queue<int>();
 		private readonly Queue<QueuedInput> waitingInputs = new Queue<QueuedInput>();
 		private bool started;
-		private bool endOfStream;
 
 		private MediaCodec()
 		{
@@ -143,9 +143,8 @@ namespace Android.Media
 				}
 				for (int done = 0; done == 0 || done < size; done += FrameBytes)
 				{
-					waitingInputs.Enqueue(new QueuedInput { Index = index, Offset = offset + done, Size = Math.Min(FrameBytes, size - done), PresentationTimeUs = presentationTimeUs, Last = done + FrameBytes >= size, EndOfStream = (flags & MediaCodecBufferFlags.EndOfStream) != 0 && done + FrameBytes >= size });
+					waitingInputs.Enqueue(new QueuedInput { Index = index, Offset = offset + done, Size = Math.Min(FrameBytes, size - done), PresentationTimeUs = presentationTimeUs, Last = done + FrameBytes >= size, EndOfStream = (flags & MediaCodecBufferFlags.EndOfStream) != 0 });
 				}
-				endOfStream |= (flags & MediaCodecBufferFlags.EndOfStream) != 0;
 				Pass();
 			}
 		}
@@ -184,7 +183,7 @@ namespace Android.Media
 
 		private void Pass()
 		{
-			while (waitingInputs.Count > (endOfStream ? 0 : 1))
+			while (waitingInputs.Count > (waitingInputs.Any(i => i.EndOfStream) ? 0 : 1))
 			{
 				int output = Array.IndexOf(outputFree, true);
 				if (output < 0)
@@ -199,7 +198,7 @@ namespace Android.Media
 				outputFree[output] = false;
 				outputSizes[output] = input.Size;
 				outputTimes[output] = input.PresentationTimeUs;
-				outputFlags[output] = input.EndOfStream ? MediaCodecBufferFlags.EndOfStream : 0;
+				outputFlags[output] = input.EndOfStream && input.Last ? MediaCodecBufferFlags.EndOfStream : 0;
 				pendingOutputs.Enqueue(output);
 				inputFree[input.Index] |= input.Last;
 			}
@@ -215,7 +214,6 @@ namespace Android.Media
 			}
 			pendingOutputs.Clear();
 			waitingInputs.Clear();
-			endOfStream = false;
 		}
 
 		private void CheckStarted()

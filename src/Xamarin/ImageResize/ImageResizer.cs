@@ -34,13 +34,8 @@ namespace XamFormsImageResize
 		{
 			// Load the bitmap
 			Android.Graphics.Bitmap originalImage = Android.Graphics.BitmapFactory.DecodeByteArray(imageData, 0, imageData.Length);
-			Android.Graphics.Bitmap resizedImage = Android.Graphics.Bitmap.CreateScaledBitmap(originalImage, (int)width, (int)height, false);
-
-			if (aspectFit)
-			{
-				float fit = System.Math.Min(width / originalImage.Width, height / originalImage.Height);
-				resizedImage = Android.Graphics.Bitmap.CreateScaledBitmap(originalImage, (int)(originalImage.Width * fit), (int)(originalImage.Height * fit), false);
-			}
+			float fit = System.Math.Min(width / originalImage.Width, height / originalImage.Height);
+			Android.Graphics.Bitmap resizedImage = Android.Graphics.Bitmap.CreateScaledBitmap(originalImage, aspectFit ? (int)(originalImage.Width * fit) : (int)width, aspectFit ? (int)(originalImage.Height * fit) : (int)height, false);
 
 			if (squareBgBlend)
 			{
