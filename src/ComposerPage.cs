@@ -74,7 +74,7 @@ namespace MusicMaker
                 };
                 backBtn.GestureRecognizers.Add(backTapRecognizer);
                 navigationLayout.Children.Add(backBtn,
-                                              new Rectangle(0.02, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+                                              new Rectangle(0.02, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
             }
 
             nextBtn = new Image();

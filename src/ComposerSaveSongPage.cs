@@ -175,7 +175,7 @@ namespace MusicMaker
 			};
 			cameraBtn.GestureRecognizers.Add(cameraTouch);
 			// Logo is rendered last, so it overlaps this to give a "hiding under logo" effect
-			bottomLayout.Children.Add(cameraBtn, new Rectangle(App.ScreenSize.Width, 0, -1, -1));
+			bottomLayout.Children.Add(cameraBtn, new Rectangle(App.ScreenSize.Width, 0, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
 
 			adLogo = new Image();
 			adLogo.Source = ImageSource.FromFile(Config.GetTabletSpecificImageFilename("bkg_am_callout_1"));
@@ -217,11 +217,11 @@ namespace MusicMaker
 			adBtn.GestureRecognizers.Add(adBtnTouch);
 
 			// Logo is rendered last, so it overlaps this to give a "hiding under logo" effect
-			bottomLayout.Children.Add(adText, new Rectangle(App.ScreenSize.Width, 1, -1, -1), AbsoluteLayoutFlags.YProportional);
+			bottomLayout.Children.Add(adText, new Rectangle(App.ScreenSize.Width, 1, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.YProportional);
 
-			bottomLayout.Children.Add(adLogo, new Rectangle(-App.ScreenSize.Width, 1, -1, -1), AbsoluteLayoutFlags.YProportional);
+			bottomLayout.Children.Add(adLogo, new Rectangle(-App.ScreenSize.Width, 1, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.YProportional);
 
-			bottomLayout.Children.Add(adBtn, new Rectangle(App.ScreenSize.Width, 1, -1, -1), AbsoluteLayoutFlags.YProportional);
+			bottomLayout.Children.Add(adBtn, new Rectangle(App.ScreenSize.Width, 1, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.YProportional);
 
 			songInfoLayout = new AbsoluteLayout();
 
@@ -278,10 +278,10 @@ namespace MusicMaker
 			bottomLayout.Children.Add(downloadBtn);
 
 			songInfoLayout.SizeChanged += delegate {
-				AbsoluteLayout.SetLayoutBounds(songInfoLayout, new Rectangle(App.ScreenSize.Width, verticalPadding, -1, -1));
+				AbsoluteLayout.SetLayoutBounds(songInfoLayout, new Rectangle(App.ScreenSize.Width, verticalPadding, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
 				songNameEntry.Layout(new Rectangle(new Point(songNameEntry.X, (songInfoLayout.Height / 4) - (songNameEntry.Height / 2)), songNameEntry.Bounds.Size));
 				songAuthorEntry.Layout(new Rectangle(new Point(songNameEntry.X, (songInfoLayout.Height / 2) + ((songInfoLayout.Height / 4) - (songNameEntry.Height / 2))), songNameEntry.Bounds.Size));
-				AbsoluteLayout.SetLayoutBounds(downloadBtn, new Rectangle(App.ScreenSize.Width, songInfoLayout.Y + songInfoLayout.Height + (verticalPadding == 0 ? 8 : verticalPadding), -1, -1));
+				AbsoluteLayout.SetLayoutBounds(downloadBtn, new Rectangle(App.ScreenSize.Width, songInfoLayout.Y + songInfoLayout.Height + (verticalPadding == 0 ? 8 : verticalPadding), AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
 			};
 
 			if (Settings.FirstTimeAlbumCover)
@@ -331,20 +331,20 @@ namespace MusicMaker
 				if (Device.OS == TargetPlatform.iOS)
 				{
 					await cameraBtn.LayoutTo(new Rectangle(App.ScreenSize.Width / 2 - cameraBtn.Width / 2, 0, cameraBtn.Width, cameraBtn.Height), 150, Easing.CubicInOut);
-					AbsoluteLayout.SetLayoutBounds(cameraBtn, new Rectangle(.5, cameraBtn.Y, -1, -1));
+					AbsoluteLayout.SetLayoutBounds(cameraBtn, new Rectangle(.5, cameraBtn.Y, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
 				}
 				else {
 					cameraBtn.Layout(new Rectangle(App.ScreenSize.Width / 2 - cameraBtn.Width / 2, 0, cameraBtn.Width, cameraBtn.Height));
-					AbsoluteLayout.SetLayoutBounds(cameraBtn, new Rectangle(.5, verticalPadding, -1, -1));
+					AbsoluteLayout.SetLayoutBounds(cameraBtn, new Rectangle(.5, verticalPadding, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
 				}
 
 				await adLogo.LayoutTo(new Rectangle(App.ScreenSize.Width / 2 - adLogo.Width / 2, adLogo.Y, adLogo.Width, adLogo.Height), 150, Easing.CubicInOut);
 				AbsoluteLayout.SetLayoutFlags(adLogo, AbsoluteLayoutFlags.PositionProportional);
-				AbsoluteLayout.SetLayoutBounds(adLogo, new Rectangle(.5, 1, -1, -1));
+				AbsoluteLayout.SetLayoutBounds(adLogo, new Rectangle(.5, 1, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
 
 				await adText.LayoutTo(new Rectangle(App.ScreenSize.Width / 2 - adText.Width / 2, adText.Y, adText.Width, adText.Height), 150, Easing.CubicInOut);
 				AbsoluteLayout.SetLayoutFlags(adText, AbsoluteLayoutFlags.PositionProportional);
-				AbsoluteLayout.SetLayoutBounds(adText, new Rectangle(.5, 1, -1, -1));
+				AbsoluteLayout.SetLayoutBounds(adText, new Rectangle(.5, 1, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
 
 				if (Settings.FirstTimeAlbumCover)
 				{
@@ -366,11 +366,11 @@ namespace MusicMaker
 			{
 				await adText.LayoutTo(new Rectangle(App.ScreenSize.Width, adBtn.Y, adText.Width, adText.Height), 150, Easing.CubicInOut);
 				AbsoluteLayout.SetLayoutFlags(adText, AbsoluteLayoutFlags.YProportional);
-				AbsoluteLayout.SetLayoutBounds(adText, new Rectangle(App.ScreenSize.Width, 1, -1, -1));
+				AbsoluteLayout.SetLayoutBounds(adText, new Rectangle(App.ScreenSize.Width, 1, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
 
 				await adBtn.LayoutTo(new Rectangle(App.ScreenSize.Width / 2 - adBtn.Width / 2, adBtn.Y, adBtn.Width, adBtn.Height), 150, Easing.CubicInOut);
 				AbsoluteLayout.SetLayoutFlags(adBtn, AbsoluteLayoutFlags.PositionProportional);
-				AbsoluteLayout.SetLayoutBounds(adBtn, new Rectangle(.5, 1, -1, -1));
+				AbsoluteLayout.SetLayoutBounds(adBtn, new Rectangle(.5, 1, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
 
 				shouldAnimateArtMakerButton = false;
 			}
@@ -394,13 +394,13 @@ namespace MusicMaker
 				AbsoluteLayout.SetLayoutBounds(cameraBtn, new Rectangle(new Point(App.ScreenSize.Width, cameraBtn.Y), cameraBtn.Bounds.Size));
 				await adLogo.LayoutTo(new Rectangle(new Point(- adLogo.Width, adLogo.Y), adLogo.Bounds.Size), 150, Easing.CubicInOut);
 				AbsoluteLayout.SetLayoutFlags(adLogo, AbsoluteLayoutFlags.YProportional);
-				AbsoluteLayout.SetLayoutBounds(adLogo, new Rectangle(- adLogo.Width, 1, -1, -1));
+				AbsoluteLayout.SetLayoutBounds(adLogo, new Rectangle(- adLogo.Width, 1, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
 				await adText.LayoutTo(new Rectangle(new Point(App.ScreenSize.Width, adText.Y), adText.Bounds.Size), 150, Easing.CubicInOut);
 				AbsoluteLayout.SetLayoutFlags(adText, AbsoluteLayoutFlags.YProportional);
-				AbsoluteLayout.SetLayoutBounds(adText, new Rectangle(App.ScreenSize.Width, 1, -1, -1));
+				AbsoluteLayout.SetLayoutBounds(adText, new Rectangle(App.ScreenSize.Width, 1, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
 				await adBtn.LayoutTo(new Rectangle(new Point(App.ScreenSize.Width, adBtn.Y), adBtn.Bounds.Size), 150, Easing.CubicInOut);
 				AbsoluteLayout.SetLayoutFlags(adBtn, AbsoluteLayoutFlags.YProportional);
-				AbsoluteLayout.SetLayoutBounds(adBtn, new Rectangle(App.ScreenSize.Width, 1, -1, -1));
+				AbsoluteLayout.SetLayoutBounds(adBtn, new Rectangle(App.ScreenSize.Width, 1, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
 
 				albumScrollView.SelectedItem = albumScrollView.CurrentItem;
 
@@ -419,13 +419,13 @@ namespace MusicMaker
 				await songInfoLayout.LayoutTo(new Rectangle(new Point(App.ScreenSize.Width, songInfoLayout.Y), songInfoLayout.Bounds.Size), 150, Easing.CubicInOut);
 				await cameraBtn.LayoutTo(new Rectangle(new Point(App.ScreenSize.Width / 2 - cameraBtn.Width / 2, cameraBtn.Y), cameraBtn.Bounds.Size), 150, Easing.CubicInOut);
 				AbsoluteLayout.SetLayoutFlags(cameraBtn, AbsoluteLayoutFlags.XProportional);
-				AbsoluteLayout.SetLayoutBounds(cameraBtn, new Rectangle(.5, cameraBtn.Y, -1, -1));
+				AbsoluteLayout.SetLayoutBounds(cameraBtn, new Rectangle(.5, cameraBtn.Y, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
 				await adLogo.LayoutTo(new Rectangle(new Point(App.ScreenSize.Width / 2 - adLogo.Width / 2, adLogo.Y), adLogo.Bounds.Size), 150, Easing.CubicInOut);
 				AbsoluteLayout.SetLayoutFlags(adLogo, AbsoluteLayoutFlags.PositionProportional);
-				AbsoluteLayout.SetLayoutBounds(adLogo, new Rectangle(.5, 1, -1, -1));
+				AbsoluteLayout.SetLayoutBounds(adLogo, new Rectangle(.5, 1, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
 				await adBtn.LayoutTo(new Rectangle(new Point(App.ScreenSize.Width / 2 - adBtn.Width / 2, adBtn.Y), adBtn.Bounds.Size), 150, Easing.CubicInOut);
 				AbsoluteLayout.SetLayoutFlags(adBtn, AbsoluteLayoutFlags.PositionProportional);
-				AbsoluteLayout.SetLayoutBounds(adBtn, new Rectangle(.5, 1, -1, -1));
+				AbsoluteLayout.SetLayoutBounds(adBtn, new Rectangle(.5, 1, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
 
 				albumScrollView.CanScroll = true;
 			}

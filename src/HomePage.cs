@@ -39,9 +39,9 @@ namespace MusicMaker
 			headerLayout.Children.Add(new Image { Source = ImageSource.FromFile("bkg_header"), Aspect = Aspect.Fill }, new Rectangle(0, 0, 1, 1), AbsoluteLayoutFlags.All);
 
 			headerLayout.Children.Add(CreateButton("btn_for_parents", () => Navigation.PushModalAsync(new NavigationPage(new ParentsPage()))),
-				new Rectangle(0, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+				new Rectangle(0, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 			headerLayout.Children.Add(CreateButton("btn_tutorials", () => Navigation.PushModalAsync(new TutorialsPage())),
-				new Rectangle(1, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+				new Rectangle(1, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 
 			mainLayout.Children.Add(headerLayout);
 
@@ -118,9 +118,9 @@ namespace MusicMaker
 			layout.Children.Add(new Image { Source = ImageSource.FromFile(Config.GetTabletSpecificImageFilename("bkg_mission_modes")), Aspect = Aspect.Fill }, new Rectangle(0, 0, 1, 1), AbsoluteLayoutFlags.All);
 
 			layout.Children.Add(CreateButton("icon_activity_free_create", () => Navigation.PushAsync(new ComposerPage(null))),
-				new Rectangle(0.25, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+				new Rectangle(0.25, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 			layout.Children.Add(CreateButton("icon_activity_missions", () => Navigation.PushAsync(new MissionsPage())),
-				new Rectangle(0.75, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+				new Rectangle(0.75, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 
 			return layout;
 		}
@@ -175,7 +175,7 @@ namespace MusicMaker
 					videosListLayout.Children.Add(CreateVideoRow(video));
 				}
 			});
-			aLayout.Children.Add(modeBtn, new Rectangle(aX, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+			aLayout.Children.Add(modeBtn, new Rectangle(aX, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 		}
 
 		private View CreateVideoRow(RemoteVideo aVideo)

@@ -69,7 +69,7 @@ namespace MusicMaker
             instrumentPanel.Source = ImageSource.FromFile("panel_" + instrument.name.ToLower());
             instrumentPanel.HorizontalOptions = LayoutOptions.Center;
             AbsoluteLayout.SetLayoutFlags(instrumentPanel, AbsoluteLayoutFlags.PositionProportional);
-            AbsoluteLayout.SetLayoutBounds(instrumentPanel, new Rectangle(0.5, 0.5, -1, -1));
+            AbsoluteLayout.SetLayoutBounds(instrumentPanel, new Rectangle(0.5, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
 
             TapGestureRecognizer trackInstrumentTap = new TapGestureRecognizer();
             trackInstrumentTap.Tapped += (s, e) =>
@@ -312,11 +312,11 @@ namespace MusicMaker
 
                     muteBtn = new Image();
                     muteBtn.Source = ImageSource.FromFile("btn_audio_normal");
-                    recordLayout.Children.Add(muteBtn, new Rectangle(1, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+                    recordLayout.Children.Add(muteBtn, new Rectangle(1, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 
                     activeMuteBtn = new Image();
                     activeMuteBtn.Source = ImageSource.FromFile("btn_audio_selected");
-                    recordLayout.Children.Add(activeMuteBtn, new Rectangle(1, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+                    recordLayout.Children.Add(activeMuteBtn, new Rectangle(1, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 
                     activeMuteBtn.IsVisible = false;
 
@@ -358,31 +358,31 @@ namespace MusicMaker
                     countdown3.Source = ImageSource.FromFile("bkg_record_countdown_3");
                     countdown3.Scale = 0;
 
-                    recordLayout.Children.Add(countdown3, new Rectangle(0.5, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+                    recordLayout.Children.Add(countdown3, new Rectangle(0.5, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 
                     Image countdown2 = new Image();
                     countdown2.Source = ImageSource.FromFile("bkg_record_countdown_2");
                     countdown2.Scale = 0;
 
-                    recordLayout.Children.Add(countdown2, new Rectangle(0.5, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+                    recordLayout.Children.Add(countdown2, new Rectangle(0.5, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 
                     Image countdown1 = new Image();
                     countdown1.Source = ImageSource.FromFile("bkg_record_countdown_1");
                     countdown1.Scale = 0;
 
-                    recordLayout.Children.Add(countdown1, new Rectangle(0.5, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+                    recordLayout.Children.Add(countdown1, new Rectangle(0.5, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 
                     activeRecordBtn = new Image();
                     activeRecordBtn.Source = ImageSource.FromFile("btn_record_flash");
                     activeRecordBtn.Scale = 0;
 
-                    recordLayout.Children.Add(activeRecordBtn, new Rectangle(0.5, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+                    recordLayout.Children.Add(activeRecordBtn, new Rectangle(0.5, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 
                     recordBtn = new Image();
                     recordBtn.Source = ImageSource.FromFile("btn_record");
                     recordBtn.Opacity = 0;
 
-                    recordLayout.Children.Add(recordBtn, new Rectangle(0.5, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+                    recordLayout.Children.Add(recordBtn, new Rectangle(0.5, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 
                     effectsGrid = new VoiceEffects(this);
                     recordLayout.Children.Add(effectsGrid, new Rectangle(0, 0, 1, 0.85), AbsoluteLayoutFlags.All);
@@ -399,7 +399,7 @@ namespace MusicMaker
 
                     drawerBtn.GestureRecognizers.Add(drawerTap);
 
-                    trackDeckLayout.Children.Add(drawerBtn, new Rectangle(0.5, 1, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+                    trackDeckLayout.Children.Add(drawerBtn, new Rectangle(0.5, 1, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 
                     if (trackLoop.loop != null)
                     {
@@ -522,7 +522,7 @@ namespace MusicMaker
 
                     drawerBtn.GestureRecognizers.Add(drawerTap);
 
-                    trackDeckLayout.Children.Add(drawerBtn, new Rectangle(0.5, 1, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+                    trackDeckLayout.Children.Add(drawerBtn, new Rectangle(0.5, 1, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 
                     foreach (InstrumentTrackLoop trackLoop in trackLoopsLayout.Children)
                     {

@@ -31,7 +31,7 @@ namespace MusicMaker
 				DeleteLoop();
 			};
 			deleteBtn.GestureRecognizers.Add(deleteTap);
-			Children.Add(deleteBtn, new Rectangle(1, 0, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+			Children.Add(deleteBtn, new Rectangle(1, 0, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 		}
 
 		public void SetLoop(Loop aLoop)

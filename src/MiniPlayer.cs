@@ -107,7 +107,7 @@ namespace MusicMaker
             Children.Add (miniPlayerSongCover);
 
             AbsoluteLayout.SetLayoutFlags (this, AbsoluteLayoutFlags.None);
-            AbsoluteLayout.SetLayoutBounds (this, new Rectangle(0, App.ScreenSize.Height, -1, -1));
+            AbsoluteLayout.SetLayoutBounds (this, new Rectangle(0, App.ScreenSize.Height, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
 
             progressTimer = new Timer (500);
             progressTimer.AutoReset = true;
@@ -202,7 +202,7 @@ namespace MusicMaker
                 miniPlayerSongCover.WidthRequest = miniPlayerSongCover.HeightRequest = 48f;
 
                 AbsoluteLayout.SetLayoutFlags(this, AbsoluteLayoutFlags.None);
-                AbsoluteLayout.SetLayoutBounds(this, new Rectangle(0, App.ScreenSize.Height - Height, -1, -1));
+                AbsoluteLayout.SetLayoutBounds(this, new Rectangle(0, App.ScreenSize.Height - Height, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
 
                 var composition = homePage.compositions[aIndex];
 

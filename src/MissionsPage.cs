@@ -48,7 +48,7 @@ namespace MusicMaker
             };
             doneBtn.GestureRecognizers.Add(doneTap);
 
-            navigationLayout.Children.Add(doneBtn, new Rectangle(.01, .1, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+            navigationLayout.Children.Add(doneBtn, new Rectangle(.01, .1, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
             relativeLayout.Children.Add(navigationLayout, Constraint.Constant(0), Constraint.Constant(0));
 
             verticalPadding = Android.App.Application.Context.Resources.GetDimension(Resource.Dimension.mission_vertical_padding);
@@ -141,7 +141,7 @@ namespace MusicMaker
 
             rewardImageLayout.Children.Add(
                 rewardImage,
-                new Rectangle(.5, 0, -1, -1),
+                new Rectangle(.5, 0, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize),
                 AbsoluteLayoutFlags.XProportional);
 
             relativeLayout.Children.Add(

@@ -254,7 +254,7 @@ namespace MusicMaker
 
 			// position the grid inside the parent container
 			AbsoluteLayout.SetLayoutFlags (buttonGrid, AbsoluteLayoutFlags.PositionProportional);
-			AbsoluteLayout.SetLayoutBounds (buttonGrid, new Rectangle(.50, .45, -1, -1));
+			AbsoluteLayout.SetLayoutBounds (buttonGrid, new Rectangle(.50, .45, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
 			pageLayout.Children.Add (buttonGrid);
 
 			#endregion

@@ -115,7 +115,7 @@ namespace MusicMaker
             editSongLabel.TextColor = Color.White;
             editSongLabel.FontSize = 24;
             editSongLabel.YAlign = TextAlignment.Center;
-            editSongLayout.Children.Add (editSongLabel, new Rectangle (0.5, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+            editSongLayout.Children.Add (editSongLabel, new Rectangle (0.5, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 
             editSongLabel.SizeChanged += (object sender, EventArgs e) => {
                 editSongLayout.WidthRequest = editSongLabel.Width + 32;
@@ -180,12 +180,12 @@ namespace MusicMaker
             albumScrollView.SizeChanged += (object sender, EventArgs e) => {
                 AbsoluteLayout.SetLayoutBounds (albumScrollView, new Rectangle (0f, navigationLayout.Height + verticalPadding, App.ScreenSize.Width, albumScrollView.Height));
                 AbsoluteLayout.SetLayoutFlags (titleLabel, AbsoluteLayoutFlags.XProportional);
-                AbsoluteLayout.SetLayoutBounds (titleLabel, new Rectangle (0.5, albumScrollView.Y + albumScrollView.Height + verticalPadding, App.ScreenSize.Width * 0.75, -1));
+                AbsoluteLayout.SetLayoutBounds (titleLabel, new Rectangle (0.5, albumScrollView.Y + albumScrollView.Height + verticalPadding, App.ScreenSize.Width * 0.75, AbsoluteLayout.AutoSize));
             };
 
             titleLabel.SizeChanged += (object sender, EventArgs e) => {
                 AbsoluteLayout.SetLayoutFlags (authorLabel, AbsoluteLayoutFlags.XProportional);
-                AbsoluteLayout.SetLayoutBounds (authorLabel, new Rectangle (0.5, titleLabel.Y + titleLabel.Height, App.ScreenSize.Width * 0.75, -1));
+                AbsoluteLayout.SetLayoutBounds (authorLabel, new Rectangle (0.5, titleLabel.Y + titleLabel.Height, App.ScreenSize.Width * 0.75, AbsoluteLayout.AutoSize));
             };
 
 
@@ -208,7 +208,7 @@ namespace MusicMaker
                 }
             };
             deleteBtn.GestureRecognizers.Add (deleteBtnEvent);
-            bottomLayout.Children.Add (deleteBtn, new Rectangle (0.01f, 0.99f, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+            bottomLayout.Children.Add (deleteBtn, new Rectangle (0.01f, 0.99f, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 
             var mainPlayerLayout = new RelativeLayout ();
 
@@ -288,7 +288,7 @@ namespace MusicMaker
                 }));
             UpdateConstraintsBasedOnHeight (mainPlayerLayout, nextBtn);
 
-            bottomLayout.Children.Add (mainPlayerLayout, new Rectangle (0.5, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+            bottomLayout.Children.Add (mainPlayerLayout, new Rectangle (0.5, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 
             downloadBtn = new Image ();
             downloadBtn.Source = ImageSource.FromFile ("icon_song_detail_download");
@@ -305,7 +305,7 @@ namespace MusicMaker
                 }
             };
             downloadBtn.GestureRecognizers.Add (downloadBtnEvent);
-            bottomLayout.Children.Add (downloadBtn, new Rectangle (0.99f, 0.99f, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+            bottomLayout.Children.Add (downloadBtn, new Rectangle (0.99f, 0.99f, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 
             pageLayout.Children.Add (bottomLayout, new Rectangle (0f, 1, 1f, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional | AbsoluteLayoutFlags.WidthProportional);
 
@@ -329,7 +329,7 @@ namespace MusicMaker
 
             bottomLayout.SizeChanged += (object sender, EventArgs e) => {
                 AbsoluteLayout.SetLayoutFlags (songSlider, AbsoluteLayoutFlags.XProportional);
-                AbsoluteLayout.SetLayoutBounds (songSlider, new Rectangle (0.5, bottomLayout.Y - 32, -1, -1));
+                AbsoluteLayout.SetLayoutBounds (songSlider, new Rectangle (0.5, bottomLayout.Y - 32, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
             };
 
 

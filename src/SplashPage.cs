@@ -34,7 +34,7 @@ namespace MusicMaker
 				var logo = new Image {
 					Source = ImageSource.FromFile (Config.GetTabletSpecificImageFilename ("launch_logo")),
 				};
-				layout.Children.Add (logo, new Rectangle (0.5, 0.1, -1, -1), AbsoluteLayoutFlags.PositionProportional); 
+				layout.Children.Add (logo, new Rectangle (0.5, 0.1, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional); 
 			}
 
 			// Play button
@@ -54,7 +54,7 @@ namespace MusicMaker
 					playBtnOffset = 0.35f;
 				}
 			}
-			AbsoluteLayout.SetLayoutBounds (playBtn, new Rectangle (0.5 /* Center */, playBtnOffset /* Offset from top */, -1, -1));
+			AbsoluteLayout.SetLayoutBounds (playBtn, new Rectangle (0.5 /* Center */, playBtnOffset /* Offset from top */, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
 
 			var tapGestureRecognizer = new TapGestureRecognizer ();
 			tapGestureRecognizer.Tapped += async (s, e) => {
@@ -92,7 +92,7 @@ namespace MusicMaker
 					Source = ImageSource.FromFile(Config.GetScreenWidthSpecificImageFilename(id)),
 				};
 				AbsoluteLayout.SetLayoutFlags(friend, AbsoluteLayoutFlags.PositionProportional);
-				AbsoluteLayout.SetLayoutBounds(friend, new Rectangle(0.5 /* Center */, 1, -1, -1));
+				AbsoluteLayout.SetLayoutBounds(friend, new Rectangle(0.5 /* Center */, 1, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize));
 				layout.Children.Add(friend);
 
 				// Promo
@@ -114,7 +114,7 @@ namespace MusicMaker
 					TextColor = Color.White,
 					Text = L10n.Localize("Moreonlego"),
 				};
-				promo.Children.Add(promoLabel, new Rectangle(0.5, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+				promo.Children.Add(promoLabel, new Rectangle(0.5, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 
 				// On Tap..
 				var promoTapRecognizer = new TapGestureRecognizer();
@@ -129,7 +129,7 @@ namespace MusicMaker
 				};
 				promo.GestureRecognizers.Add(promoTapRecognizer);
 
-				layout.Children.Add(promo, new Rectangle(0.5, 0.99 /* Center */, 0.9, -1), AbsoluteLayoutFlags.PositionProportional | AbsoluteLayoutFlags.WidthProportional);
+				layout.Children.Add(promo, new Rectangle(0.5, 0.99 /* Center */, 0.9, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional | AbsoluteLayoutFlags.WidthProportional);
 			}
 
             MessagingCenter.Subscribe<App>(this, "OnSleep", (sender)=>{

@@ -51,7 +51,7 @@ namespace MusicMaker
 			src.Html = containingHtml;
 			browser.Source = src;
 
-			layerBrowser.Children.Add (browser, new Rectangle (0, 0.5, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+			layerBrowser.Children.Add (browser, new Rectangle (0, 0.5, AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize), AbsoluteLayoutFlags.PositionProportional);
 
 			layers.Children.Add(layerBrowser); 
 
