@@ -294,7 +294,7 @@ namespace MusicMaker
                 return;
             }
 
-            Random r = new Random((int)DateTime.Now.Millisecond);
+            Random r = new Random(DateTime.Now.Millisecond);
             int randIndex = r.Next(1, 5);
             int wiggleRow = r.Next(0, 3);
 
@@ -428,7 +428,7 @@ namespace MusicMaker
                     {
                         idleTimer = new Timer(5000);
                         idleTimer.AutoReset = false;
-                        idleTimer.Elapsed += (ss, ee) =>
+                        idleTimer.Elapsed += (sender, e) =>
                         {
                             Device.BeginInvokeOnMainThread(() => { ShowFirstTimeInstrumentDrawerTutorial(); });
                         };
@@ -484,10 +484,10 @@ namespace MusicMaker
             }
         }
 
-        async private void FinishFirstTimeVoiceDrawerTutorial(TutorialRecordView vv)
+        async private void FinishFirstTimeVoiceDrawerTutorial(TutorialRecordView v)
         {
-            await vv.FadeTo(0, 250, Easing.CubicInOut);
-			pageLayout.Children.Remove(vv);
+            await v.FadeTo(0, 250, Easing.CubicInOut);
+			pageLayout.Children.Remove(v);
             ShouldShowFirstTimeInstrumentDrawer();
         }
 

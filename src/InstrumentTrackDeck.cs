@@ -107,13 +107,13 @@ namespace MusicMaker
             if (instrument.name == "Record")
             {
                 InstrumentTrackLoop recordTrackLoop = new InstrumentTrackLoop(0, instrument);
-                recordTrackLoop.WidthRequest = (8 * sidePadding) + (8 * InstrumentTrackLoop.defaultBlockSize);
+                recordTrackLoop.WidthRequest = (Config.MaxTrackLoops * sidePadding) + (Config.MaxTrackLoops * InstrumentTrackLoop.defaultBlockSize);
 
                 trackLoopsLayout.Children.Add(recordTrackLoop);
             }
             else
             {
-                for (int i = 0; i < 8; i++)
+                for (int i = 0; i < Config.MaxTrackLoops; i++)
                 {
                     InstrumentTrackLoop instrumentTrackLoop = new InstrumentTrackLoop(i, instrument);
                     instrumentTrackLoop.WidthRequest = instrumentTrackLoop.HeightRequest = InstrumentTrackLoop.defaultBlockSize;
@@ -163,7 +163,7 @@ namespace MusicMaker
                 return;
             }
 
-            currentLoopIndex = (int)(aPlayerProgress / 8.3f);
+            currentLoopIndex = (int)(aPlayerProgress / Config.LoopLengthInSeconds);
 
             if (instrument.name == "Record")
             {
@@ -183,7 +183,7 @@ namespace MusicMaker
             }
             else
             {
-                if (currentLoopIndex > 0 && currentLoopIndex < 8)
+                if (currentLoopIndex > 0 && currentLoopIndex < Config.MaxTrackLoops)
                 {
                     InstrumentTrackLoop previousTrackLoop = trackLoopsLayout.Children[currentLoopIndex - 1] as InstrumentTrackLoop;
                     previousTrackLoop.Highlight(false);
@@ -213,7 +213,7 @@ namespace MusicMaker
 
         public bool IsPlaying()
         {
-            if (currentLoopIndex >= 8)
+            if (currentLoopIndex >= Config.MaxTrackLoops)
             {
                 return false;
             }
@@ -239,8 +239,8 @@ namespace MusicMaker
             }
 
             StackLayout mainLayout = this.ParentView as StackLayout;
-            CustomScrollView activityIndicatorScrollView = mainLayout.ParentView as CustomScrollView;
-            ComposerPage composerPage = activityIndicatorScrollView.ParentView.ParentView.ParentView as ComposerPage;
+            CustomScrollView instrumentScrollView = mainLayout.ParentView as CustomScrollView;
+            ComposerPage composerPage = instrumentScrollView.ParentView.ParentView.ParentView as ComposerPage;
 
             if (instrument.name == "Record")
             {
@@ -291,7 +291,7 @@ namespace MusicMaker
 
             if (trackDeckLayout.Height == collapsedHeight)
             {
-                activityIndicatorScrollView.CanScroll = false;
+                instrumentScrollView.CanScroll = false;
 
                 composerPage.LockInactiveInstruments(instrument);
 
@@ -416,7 +416,7 @@ namespace MusicMaker
                     }
 
                     TapGestureRecognizer recordTap = new TapGestureRecognizer();
-                    recordTap.Tapped += async (sss, eee) =>
+                    recordTap.Tapped += async (s, e) =>
                     {
                         if (recordBtn.IsEnabled)
                         {
@@ -456,7 +456,7 @@ namespace MusicMaker
                     recordBtn.GestureRecognizers.Add(recordTap);
 
                     TapGestureRecognizer stopRecordTap = new TapGestureRecognizer();
-                    stopRecordTap.Tapped += async (sss, eee) =>
+                    stopRecordTap.Tapped += async (s, e) =>
                     {
                         if (activeRecordBtn.IsEnabled)
                         {
@@ -539,7 +539,7 @@ namespace MusicMaker
 
                     if (composerPage.navigationBarHeight + mainLayout.Children.IndexOf(this) * collapsedHeight + expandedHeight > App.ScreenSize.Height)
                     {
-                        activityIndicatorScrollView.ScrollToAsync(trackDeckLayout, ScrollToPosition.Start, true);
+                        instrumentScrollView.ScrollToAsync(trackDeckLayout, ScrollToPosition.Start, true);
                     }
                 }
             }
@@ -561,7 +561,7 @@ namespace MusicMaker
                     loopsLayout = null;
                 }
 
-                activityIndicatorScrollView.CanScroll = true;
+                instrumentScrollView.CanScroll = true;
 
                 trackDeckLayout.HeightRequest = collapsedHeight;
 
@@ -644,7 +644,7 @@ namespace MusicMaker
             InstrumentTrackLoop currentTrackLoop = trackLoopsLayout.Children[Math.Min(currentLoopIndex, trackLoopsLayout.Children.Count - 1)] as InstrumentTrackLoop;
             currentTrackLoop.Highlight(false);
 
-            int maxLoopCount = 8;
+            int maxLoopCount = Config.MaxTrackLoops;
 
             if (instrument.name == "Record")
             {
@@ -788,9 +788,9 @@ namespace MusicMaker
 
                     fx = Bass.BASS_ChannelSetFX(fout, BASSFXType.BASS_FX_DX8_GARGLE, 0);
 
-                    BASS_DX8_GARGLE fxGaggle = new BASS_DX8_GARGLE();
-                    fxGaggle.dwWaveShape = 0;
-                    Bass.BASS_FXSetParameters(fx, fxGaggle);
+                    BASS_DX8_GARGLE fxGargle = new BASS_DX8_GARGLE();
+                    fxGargle.dwWaveShape = 0;
+                    Bass.BASS_FXSetParameters(fx, fxGargle);
 
                     fx = Bass.BASS_ChannelSetFX(fout, BASSFXType.BASS_FX_DX8_PARAMEQ, 0);
 
@@ -839,9 +839,9 @@ namespace MusicMaker
                 {
                     int bufL = (int)(Bass.BASS_ChannelSeconds2Bytes(fin, 0.03)); // dBuffer length = 30 ms
 
-                    float[] float2 = new float[bufL / 4];
+                    float[] buffer = new float[bufL / 4];
 
-                    bufL = Bass.BASS_ChannelGetData(fout, float2, bufL);
+                    bufL = Bass.BASS_ChannelGetData(fout, buffer, bufL);
                 }
                 Bass.BASS_StreamFree(fout);
 
@@ -868,7 +868,7 @@ namespace MusicMaker
 
             activeRecordBtn.Scale = 0;
 
-            if (trackAudioRecorder.Duration() > 4.15f)
+            if (trackAudioRecorder.Duration() > Config.MinRecordingLengthInSeconds)
             {
                 Analytics.LogEvent("ComposerVoiceRecorded", "ComposerVoiceRecordedTime", string.Format("{0}", trackAudioRecorder.Duration()));
 
