@@ -160,7 +160,7 @@ namespace MusicMaker
             base.OnAppearing();
             Analytics.LogEvent(Analytics.MissionsVisited);
 
-            await albumScrollView.ScrollToIndex((int)Settings.LastMissionIndex, true);
+            await albumScrollView.ScrollToIndex(Settings.LastMissionIndex, true);
         }
 
         private ImageSource GetMissionCoverImageSource(string aCoverId)

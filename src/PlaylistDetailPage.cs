@@ -543,7 +543,7 @@ namespace MusicMaker
         void RefreshCurrentSong ()
         {
             currentComposition = compositions [homePage.playlistIndex];
-            ((albumScrollView.Adapter as CoversAdapter)).Set (homePage.playlistIndex, currentComposition);
+            (albumScrollView.Adapter as CoversAdapter).Set (homePage.playlistIndex, currentComposition);
             titleLabel.Text = currentComposition.songTitle;
             authorLabel.Text = currentComposition.songAuthor;
         }

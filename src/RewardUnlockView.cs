@@ -63,7 +63,7 @@ namespace MusicMaker
         public async Task Show()
         {
             await Task.Delay(1000);
-            popupLayout.Scale = (double) 0;
+            popupLayout.Scale = 0;
             this.IsVisible = true;
 
             App.PlaySoundEffect("unlock");

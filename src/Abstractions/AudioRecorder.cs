@@ -45,7 +45,7 @@ namespace MusicMaker.Abstractions
 		public void Record()
 		{
 			isStopping = false;
-			var asyncRecord = Task.Run(() => RecordAsync());
+			Task.Run(() => RecordAsync());
 		}
 
 		private async Task RecordAsync()

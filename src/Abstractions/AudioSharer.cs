@@ -39,7 +39,7 @@ namespace MusicMaker.Abstractions
 
 			var activity = Forms.Context as Activity;
 
-			activity.StartActivityForResult(Intent.CreateChooser(shareIntent, name), 1001);
+			activity.StartActivityForResult(Intent.CreateChooser(shareIntent, name), MainActivity.PICK_FILE_REQUEST);
 		}
 
 		private static async Task<File> GetShareFile(string name, Composition composition)

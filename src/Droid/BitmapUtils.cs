@@ -22,8 +22,7 @@ namespace MusicMaker.Droid
 
 		public static async Task<bool> CreateCover (Android.Net.Uri src, string dst)
 		{
-			Bitmap bitmap;
-			bitmap = await DecodeUriAsync (src);
+			Bitmap bitmap = await DecodeUriAsync (src);
 			if (bitmap != null)
 			{
 				Bitmap defaultCover = DecodeResource (Application.Context.Resources, Resource.Drawable.bkg_album_photo_lg, 600);
@@ -32,8 +31,8 @@ namespace MusicMaker.Droid
 				Bitmap copy = Bitmap.CreateBitmap (bitmap.Width, bitmap.Height, bitmap.GetConfig ());
 				Canvas canvas = new Canvas (copy);
 				canvas.DrawBitmap (defaultCover, -x, -y, null);
-				float newMinScale = (float)bitmap.Width / (float)copy.Width;
-				float newMaxScale = (float)bitmap.Height / (float)copy.Height;
+				float newMinScale = (float)bitmap.Width / copy.Width;
+				float newMaxScale = (float)bitmap.Height / copy.Height;
 				float newScale = Math.Min (newMinScale, newMaxScale);
 				Rect src2 = new Rect (0, 0, copy.Width, copy.Height);
 				RectF dst2 = new RectF (0, 0, Math.Min (bitmap.Width, copy.Width), Math.Min (bitmap.Height, copy.Height));
@@ -45,7 +44,7 @@ namespace MusicMaker.Droid
 				int height = defaultCover.Height;
 				Bitmap bgBitmap = Bitmap.CreateBitmap (width, height, bitmap.GetConfig ());
 				Canvas bgCanvas = new Canvas (bgBitmap);
-				float bgScale = (float)Math.Max(width / (float) bitmap.Width,height / (float) bitmap.Height);
+				float bgScale = Math.Max(width / (float) bitmap.Width,height / (float) bitmap.Height);
 				Matrix bgMatrix = new Matrix ();
 				bgMatrix.SetScale (bgScale, bgScale);
 				bgMatrix.PostTranslate ((width - bitmap.Width) / 2, (height - bitmap.Height) / 2);
@@ -56,7 +55,7 @@ namespace MusicMaker.Droid
 				BitmapShader shader = new BitmapShader (bgImgBitmap, Shader.TileMode.Repeat, Shader.TileMode.Repeat);
 				bgPaint.SetShader (shader);
 				bgCanvas.DrawRect (0, 0, width, height, bgPaint);
-				float roundness = (float)height * 0.05f;
+				float roundness = height * 0.05f;
 				Paint paint = new Paint ();
 				BitmapShader shader2 = new BitmapShader (bitmap, Shader.TileMode.Clamp, Shader.TileMode.Clamp);
 				Matrix matrix = new Matrix ();

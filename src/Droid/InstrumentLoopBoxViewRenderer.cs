@@ -26,7 +26,7 @@ namespace MusicMaker.Droid
 			var config = Android.Views.ViewConfiguration.Get(Forms.Context);
 			touchSlop = config.ScaledTouchSlop;
 
-			if ((int)Android.OS.Build.VERSION.SdkInt <= (int)Android.OS.BuildVersionCodes.JellyBean)
+			if (Android.OS.Build.VERSION.SdkInt <= Android.OS.BuildVersionCodes.JellyBean)
 			{
 				touchSlop = touchSlop / 4;
 			}

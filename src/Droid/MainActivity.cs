@@ -72,7 +72,7 @@ namespace MusicMaker.Droid
 
         private Action<Android.Net.Uri> OnPhotoPicked;
         private const int PICK_PHOTO_REQUEST = 1002;
-        private const int PICK_FILE_REQUEST = 1001;
+        public const int PICK_FILE_REQUEST = 1001;
 
         public void PickPhoto(Action<Android.Net.Uri> callback)
         {

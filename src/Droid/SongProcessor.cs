@@ -209,7 +209,7 @@ namespace MusicMaker.Droid
 
 		public int CalculateDuration()
 		{
-			return (int) (1000f * ((float) CalculateSamples() / (float) SAMPLE_RATE / (float) NUM_CHANNELS));
+			return (int) (1000f * ((float) CalculateSamples() / SAMPLE_RATE / NUM_CHANNELS));
 		}
 
 		public int CalculateSamples()

@@ -15,10 +15,10 @@ namespace MusicMaker.Abstractions.Droid
 		}
 
 		public void TransformPage (View page, float position) {
-			position -= (float)paddingOffset / (float)page.Width;
+			position -= (float)paddingOffset / page.Width;
 
 			if (position >= -1 && position <= 1) {
-				page.ScaleX = page.ScaleY = 1f - 0.15f * (float)Math.Abs (position);
+				page.ScaleX = page.ScaleY = 1f - 0.15f * Math.Abs (position);
 			}
 		}
 	}
