@@ -63,7 +63,7 @@ namespace MusicMaker
 			StartLoopPreview ();
 		}
 
-		public void onTouchMoved()
+		public void OnTouchMoved()
 		{
 			StopLoopPreview ();
 		}

@@ -102,7 +102,7 @@ namespace MusicMaker.Droid
 						{
 							this.RequestDisallowInterceptTouchEvent(true);
 
-							instrumentLoop.onTouchMoved();
+							instrumentLoop.OnTouchMoved();
 							instrumentLoop.OnDragTouchBegan(ev.RawX / density, ev.RawY / density);
 						}
 
