@@ -38,8 +38,8 @@ namespace MusicMaker.Abstractions
 			{
 				recorder.Release();
 			}
-			buffer = new byte[AudioRecord.GetMinBufferSize(44100, ChannelIn.Stereo, Android.Media.Encoding.Pcm16bit)];
-			recorder = new AudioRecord(Android.Media.AudioSource.Mic, 44100, ChannelIn.Stereo, Android.Media.Encoding.Pcm16bit, buffer.Length);
+			buffer = new byte[AudioRecord.GetMinBufferSize(SongProcessor.SAMPLE_RATE, ChannelIn.Stereo, Android.Media.Encoding.Pcm16bit)];
+			recorder = new AudioRecord(Android.Media.AudioSource.Mic, SongProcessor.SAMPLE_RATE, ChannelIn.Stereo, Android.Media.Encoding.Pcm16bit, buffer.Length);
 		}
 
 		public void Record()
